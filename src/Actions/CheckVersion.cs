@@ -1,0 +1,25 @@
+using System;
+
+namespace Renlavex.Actions
+{
+    [Serializable]
+    public class CheckVersion : Action
+    {
+        public override string Name => "CheckVersion";
+        public override int ArgumentCount => 1;
+
+        public CheckVersion(params string[] args) : base(args)
+        {
+        }
+
+        protected override void OnStart()
+        {
+          if (Arguments[0] == "1.1") Succeed();
+          else Fail("The current version of the Renlavex is not compatible with your code");
+        }
+
+        protected override void OnStop()
+        {
+        }
+    }
+}

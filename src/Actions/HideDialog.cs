@@ -1,0 +1,32 @@
+using System;
+using Renlavex.UI;
+using Renlavex.Controls;
+
+namespace Renlavex.Actions
+{
+    [Serializable]
+    public class HideDialog : Action
+    {
+        public override string Name => "HideDialog";
+        public override int ArgumentCount => 0;
+
+        protected override void OnStart()
+        {
+            DialogueScript dialog = UIManager.dialog;
+            Input.isEnabled = true;
+            dialog.Show(false);
+            Succeed();
+        }
+
+        protected override void OnStop()
+        {
+            DialogueScript dialog = UIManager.dialog;
+            if (dialog)
+            {
+                Input.isEnabled = false;
+                dialog.Show(true);
+            }
+        }
+
+    }
+}

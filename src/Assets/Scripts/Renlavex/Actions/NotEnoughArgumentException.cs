@@ -1,0 +1,14 @@
+using System;
+
+
+
+namespace Renlavex.Actions {
+   
+    public class NotEnoughArgumentException : Exception {
+    
+        public NotEnoughArgumentException(string action) : base(string.Format("Not enough action arguments for {0}", action)) {
+        }
+
+    }
+
+}

@@ -1,0 +1,14 @@
+using System;
+
+
+
+namespace Renlavex.Actions {
+   
+    class StatusException : Exception {
+
+        public StatusException(string msg) : base(msg) {
+        }
+
+    }
+
+}

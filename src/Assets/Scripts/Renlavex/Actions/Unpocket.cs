@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+
+using Renlavex.Constants;
+using Renlavex.Controls;
+using Renlavex.Entities;
+
+
+
+namespace Renlavex.Actions {
+
+    public class Unpocket : MultiAction {
+
+        public override string Name => "Unpocket";
+        public override int ArgumentCount => 2;
+
+
+
+        [Arguments(typeof(Character), typeof(Item))]
+        public Unpocket(params string[] args) : base(args) {
+
+        }
+
+        protected override List<Action> GetActions() {
+            List<Action> actions = new List<Action>();
+
+            actions.Add(new Using(
+                new Sequence(
+                    new Animate(this.Arguments[0], Character.Animations.Unpocket, CharacterAnimation.AnimationExitEvent.OnFinished),
+                
+                    new PlaySound("UNPOCKET", this.Arguments[0]),
+                
+                    new Positioning(this.Arguments[1], this.Arguments[0], "left")
+                ), this.Arguments[0], this.Arguments[1]
+            ));
+
+            return actions;
+        }
+    
+    }
+    
+}

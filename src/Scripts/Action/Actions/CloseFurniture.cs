@@ -1,0 +1,70 @@
+using Renlavex.Controls;
+using Renlavex.Entities;
+using System;
+using System.Collections.Generic;
+using Face = Renlavex.Actions.Sub.Face;
+using Character = Renlavex.Entities.Character;
+using WalkTo = Renlavex.Actions.Sub.WalkTo;
+using Align = Renlavex.Actions.Sub.Align;
+using Animate = Renlavex.Actions.Sub.Animate;
+using Close = Renlavex.Actions.Sub.Close;
+using AnimationExitEvent = Renlavex.Controls.CharacterAnimation.AnimationExitEvent;
+using Renlavex.Extensions;
+
+namespace Renlavex.Actions
+{
+    [Serializable]
+    public class CloseFurniture : MultiAction
+    {
+        public override string Name
+        {
+            get
+            {
+                return "CloseFurniture";
+            }
+        }
+        public override int ArgumentCount
+        {
+            get
+            {
+                return 2;
+            }
+        }
+
+        [Arguments(typeof(Character), typeof(Furniture))]
+        public CloseFurniture(params string[] args) : base(args)
+        {
+        }
+
+        protected override List<Action> GetActions()
+        {
+            string character = Arguments[0];
+            string furnitureName = this.Arguments[1];
+            Furniture furniture = Place.Find(Arguments[1]).Furniture();
+
+            return new List<Action>
+            {
+                new DisableTargetInput(character),
+                new WalkTo(character, furnitureName),
+                new Using(new Sequence
+                (
+                    new EnableObstacle(character),
+                    new Conditional(furniture.HasAnimation, () => new Align(character, furnitureName)),
+                    new Conditional
+                    (
+                        furniture.RequiresAgentToClose, 
+
+                        () => new Parallel
+                        (
+                            new Animate(character, furniture.agentCloseAnimation, AnimationExitEvent.OnNoTransitionOrFullyFinished), 
+                            new Close(furnitureName)
+                        ),
+                        
+                        () => new Close(furnitureName)
+                    )
+                ), character, furnitureName),
+                new EnableTargetInput(character)
+            };
+        }
+    }
+}
