@@ -3,6 +3,7 @@ using System.Linq;
 using Renlavex.UI;
 using UnityEngine;
 using Renlavex.Controls;
+using Input = Renlavex.Controls.Input;
 using System;
 
 namespace Renlavex.Actions

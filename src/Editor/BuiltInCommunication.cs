@@ -140,7 +140,7 @@ namespace ConsoleExperienceManager
 
                 if (line.Equals("succeeded CreateCharacter(Player, F)"))
                 {
-	                Console.WriteLine("start ChangeClothing(Player, Noble)");
+	                Console.WriteLine("start SetClothing(Player, Noble)");
 					Console.WriteLine("start SetHairStyle(Player, Ponytail)");
 					Console.WriteLine("start SetPosition(Player, Blacksmith)");
 					do

@@ -1,5 +1,5 @@
 using Renlavex.Entities;
-using Renlavex.Entities.Customization;
+using static Renlavex.Entities.Customization;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
@@ -14,7 +14,8 @@ namespace Renlavex.Controls
             OnStart,
             OnNoTransitionOrFullyFinished,
             OnFinished,
-            OnTwoPartAnimationFinished
+            OnTwoPartAnimationFinished,
+            OnAnyTransitionOrFullyFinished
         }
 
         private Character _character;

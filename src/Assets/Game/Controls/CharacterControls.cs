@@ -6,6 +6,7 @@ using Renlavex.Extensions;
 using UnityEngine;
 using UnityEngine.AI;
 using static UnityEngine.GameObject;
+using Action = System.Action;
 namespace Renlavex.Controls
 {
     public class CharacterControls : MonoBehaviour

@@ -3,7 +3,6 @@ using Renlavex.Entities;
 using Renlavex.Extensions;
 using Cinemachine;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

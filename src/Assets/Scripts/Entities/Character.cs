@@ -1,13 +1,12 @@
 using Renlavex.Actions;
 using Renlavex.Controls;
 using Renlavex.Entities;
-using Renlavex.Events;
 using Renlavex.Extensions;
 using Cinemachine;
-using Cinemachine.Utility;
 using System;
 using UnityEngine;
 using UnityEngine.AI;
+using Action = System.Action;
 
 namespace Renlavex.Entities
 {

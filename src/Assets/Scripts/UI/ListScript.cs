@@ -3,7 +3,6 @@ using Renlavex.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using static Renlavex.Entities.Interactable;

@@ -140,7 +140,7 @@ namespace Renlavex.Actions
           if (Locks.IsLocked(chara.name, root))
             continue;
 
-          if (entity.CurrentPlace() != chara.CurrentPlace())
+          if (entity.CurrentPlace != chara.CurrentPlace)
           {
             mover.reached = true;
             continue;

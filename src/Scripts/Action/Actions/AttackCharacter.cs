@@ -5,10 +5,10 @@ using System;
 using System.Collections.Generic;
 using Renlavex.Actions.Basic;
 using UnityEngine;
-using Animate = Renlavex.Actions.Sub.Animate;
+using Animate = Renlavex.Actions.Animate;
 using Character = Renlavex.Entities.Character;
-using Face = Renlavex.Actions.Sub.Face;
-using WalkTo = Renlavex.Actions.Sub.WalkTo;
+using Face = Renlavex.Actions.Face;
+using WalkTo = Renlavex.Actions.WalkTo;
 using AnimationExitEvent = Renlavex.Controls.CharacterAnimation.AnimationExitEvent;
 
 namespace Renlavex.Actions
@@ -65,7 +65,7 @@ namespace Renlavex.Actions
                         slap,
                         () => new Parallel
                         (
-                            new Sub.CreateEffect(victim, "Blood"),
+                            new CreateEffect(victim, "Blood"),
                             new PlaySound(victimIsFemale ? "HIT1" : "HIT2", victim),
                             new Animate(victim, Character.Animations.Hit, AnimationExitEvent.OnFinished)
                     ),

@@ -3,10 +3,10 @@ using Renlavex.Entities;
 using System;
 using System.Collections.Generic;
 using Character = Renlavex.Entities.Character;
-using WalkTo = Renlavex.Actions.Sub.WalkTo;
-using Align = Renlavex.Actions.Sub.Align;
-using Face = Renlavex.Actions.Sub.Face;
-using Animate = Renlavex.Actions.Sub.Animate;
+using WalkTo = Renlavex.Actions.WalkTo;
+using Align = Renlavex.Actions.Align;
+using Face = Renlavex.Actions.Face;
+using Animate = Renlavex.Actions.Animate;
 using AnimationExitEvent = Renlavex.Controls.CharacterAnimation.AnimationExitEvent;
 
 namespace Renlavex.Actions

@@ -4,7 +4,7 @@ using Renlavex.Actions.Basic;
 using System;
 using System.Collections.Generic;
 
-using Animate = Renlavex.Actions.Sub.Animate;
+using Animate = Renlavex.Actions.Animate;
 using AnimationExitEvent = Renlavex.Controls.CharacterAnimation.AnimationExitEvent;
 
 namespace Renlavex.Actions
@@ -52,7 +52,7 @@ namespace Renlavex.Actions
                             (
                                 new DisableTargetInput(target),
                                 new StopMovement(target),
-                                new Sub.Face(Arguments[0], target),
+                                new Face(Arguments[0], target),
                                 new AnimateWithEvent(Arguments[0], Character.Animations.Cast, new Sequence
                                 (
                                     new Projectile(Arguments[0], target, color),

@@ -4,8 +4,8 @@ using Renlavex.Controls;
 using Renlavex.Entities;
 using UnityEngine;
 using Character = Renlavex.Entities.Character;
-using Align = Renlavex.Actions.Sub.Align;
-using Animate = Renlavex.Actions.Sub.Animate;
+using Align = Renlavex.Actions.Align;
+using Animate = Renlavex.Actions.Animate;
 using CharacterAnimation = Renlavex.Controls.CharacterAnimation;
 using AnimationExitEvent = Renlavex.Controls.CharacterAnimation.AnimationExitEvent;
 

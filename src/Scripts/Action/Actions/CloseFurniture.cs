@@ -2,12 +2,12 @@ using Renlavex.Controls;
 using Renlavex.Entities;
 using System;
 using System.Collections.Generic;
-using Face = Renlavex.Actions.Sub.Face;
+using Face = Renlavex.Actions.Face;
 using Character = Renlavex.Entities.Character;
-using WalkTo = Renlavex.Actions.Sub.WalkTo;
-using Align = Renlavex.Actions.Sub.Align;
-using Animate = Renlavex.Actions.Sub.Animate;
-using Close = Renlavex.Actions.Sub.Close;
+using WalkTo = Renlavex.Actions.WalkTo;
+using Align = Renlavex.Actions.Align;
+using Animate = Renlavex.Actions.Animate;
+using Close = Renlavex.Actions.Close;
 using AnimationExitEvent = Renlavex.Controls.CharacterAnimation.AnimationExitEvent;
 using Renlavex.Extensions;
 

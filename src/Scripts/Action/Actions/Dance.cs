@@ -6,9 +6,9 @@ using Renlavex.Extensions;
 
 using UnityEngine;
 using Character = Renlavex.Entities.Character;
-using LookAt = Renlavex.Actions.Sub.LookAt;
-using WalkTo = Renlavex.Actions.Sub.WalkTo;
-using Animate = Renlavex.Actions.Sub.Animate;
+using LookAt = Renlavex.Actions.LookAt;
+using WalkTo = Renlavex.Actions.WalkTo;
+using Animate = Renlavex.Actions.Animate;
 using AnimationExitEvent = Renlavex.Controls.CharacterAnimation.AnimationExitEvent;
 
 namespace Renlavex.Actions

@@ -5,11 +5,11 @@ using Renlavex.Entities;
 using Renlavex.Extensions;
 using UnityEngine;
 using Character = Renlavex.Entities.Character;
-using LookAt = Renlavex.Actions.Sub.LookAt;
-using WalkTo = Renlavex.Actions.Sub.WalkTo;
-using Align = Renlavex.Actions.Sub.Align;
-using Face = Renlavex.Actions.Sub.Face;
-using Animate = Renlavex.Actions.Sub.Animate;
+using LookAt = Renlavex.Actions.LookAt;
+using WalkTo = Renlavex.Actions.WalkTo;
+using Align = Renlavex.Actions.Align;
+using Face = Renlavex.Actions.Face;
+using Animate = Renlavex.Actions.Animate;
 using AnimationExitEvent = Renlavex.Controls.CharacterAnimation.AnimationExitEvent;
 
 namespace Renlavex.Actions

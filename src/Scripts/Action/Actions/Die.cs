@@ -6,9 +6,7 @@ using Renlavex.Extensions;
 
 using UnityEngine;
 using Character = Renlavex.Entities.Character;
-using Animate = Renlavex.Actions.Sub.Animate;
-using StopThen = Renlavex.Actions.Sub.StopThen;
-using Disable = Renlavex.Actions.Sub.Disable;
+using Animate = Renlavex.Actions.Animate;
 using AnimationExitEvent = Renlavex.Controls.CharacterAnimation.AnimationExitEvent;
 
 namespace Renlavex.Actions

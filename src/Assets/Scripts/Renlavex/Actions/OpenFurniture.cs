@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Renlavex.Constants;
 using Renlavex.Controls;
 using Renlavex.Entities;
 using Renlavex.Extensions;

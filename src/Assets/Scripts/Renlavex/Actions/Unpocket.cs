@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Renlavex.Constants;
 using Renlavex.Controls;
 using Renlavex.Entities;
 

@@ -151,7 +151,7 @@ namespace Renlavex.Api
         ConsoleExperienceManager.Console.WriteLine("start SetNarration(\'Log Replay Completed\')");
         do { } while (!console.Contains("succeeded SetNarration(\'Log Replay Completed\')"));
         ConsoleExperienceManager.Console.WriteLine("start ShowNarration()");
-        do { } while (!console.Contains("input Cancel"));
+        do { } while (!console.Contains("input Close Narration"));
         ConsoleExperienceManager.Console.WriteLine("start Quit()");
         do { } while (!console.Contains("input Reset"));
         Thread.CurrentThread.Abort();

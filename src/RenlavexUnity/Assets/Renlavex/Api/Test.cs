@@ -85,7 +85,7 @@ namespace Renlavex.Api
 
     private void Finish()
     {
-      WaitFor("input Cancel");
+      WaitFor("input Close Narration");
       ConsoleExperienceManager.Console.WriteLine("start Quit()");
     }
 
@@ -145,7 +145,7 @@ namespace Renlavex.Api
       {
         case "arrived": return "input arrived Player " + name;
         case "key": return "input Key " + name;
-        case "cancel": return "input Cancel";
+        case "cancel": return "input Close Narration";
         default:
           ConsoleExperienceManager.Console.WriteLine(Start(string.Format("EnableIcon({0}, {0}, {1}, {0})", entityType, name)));
           return "input " + entity;
@@ -254,13 +254,11 @@ namespace Renlavex.Api
     {
       return new string[]
       {
-        "CreateCharacter(Player, M)",
+        "CreateCharacter(Player, D)",
         "SetEyeColor(Player, Green)",
         "SetHairStyle(Player, Parted)",
         "SetSkinColor(Player, 8)",
-        "SetAge(Player, 30)",
-        "SetWeight(Player, 100)",
-        "ChangeClothing(Player, PeasantMale)",
+        "SetClothing(Player, PeasantMale)",
         "SetPosition(Player, Test)",
       };
     }
@@ -269,11 +267,9 @@ namespace Renlavex.Api
       return new string[]
       {
         "CreateCharacter(NPC, F)",
-        "ChangeClothing(NPC, Peasant)",
+        "SetClothing(NPC, Peasant)",
         "SetHairStyle(NPC, Shoulder)",
         "SetSkinColor(NPC, 3)",
-        "SetAge(NPC, 50)",
-        "SetWeight(NPC, 150)",
       };
     }
     private string[] Item

@@ -28,6 +28,7 @@ namespace Renlavex.Actions
         public StopSound(params string[] args)
             : base(args)
         {
+            sound = args[0];
             if (Arguments.Length == 1)
             {
                 GameObject entity = Place.Find(Arguments[0]);

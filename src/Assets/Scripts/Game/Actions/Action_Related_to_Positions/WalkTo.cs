@@ -4,7 +4,6 @@ namespace Renlavex.Actions
     using Renlavex.Controls;
     using Renlavex.Entities;
     using Renlavex.Extensions;
-    using Renlavex.Structures;
     using UnityEngine;
 
     [System.Serializable]

@@ -1,0 +1,13 @@
+/// <summary>
+/// The base of the in-process experience managers (BuiltInCommunication, Test, Replay).
+/// They talk to the game through ConsoleExperienceManager.Console.
+/// </summary>
+abstract class Communication
+{
+	protected readonly string argument;
+
+	protected Communication(string argument)
+	{
+		this.argument = argument;
+	}
+}

@@ -1,0 +1,4 @@
+namespace Renlavex.Api
+{
+  public delegate void Send(string message);
+}

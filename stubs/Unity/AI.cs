@@ -1,0 +1,114 @@
+// Stand-in for Unity's navigation (UnityEngine.AI: NavMeshAgent, NavMeshObstacle): agents walk straight lines, the whole world is walkable. Plain replacement, not Unity's code.
+using System.Collections.Generic;
+
+namespace UnityEngine.AI
+{
+    public class NavMeshAgent : Behaviour
+    {
+        private bool m_HasPath;
+        private Vector3 m_Destination;
+
+        private static readonly List<NavMeshAgent> all = new List<NavMeshAgent>();
+
+        public NavMeshAgent() { all.Add(this); }
+
+        static NavMeshAgent()
+        {
+            EngineLoop.AfterUpdate += () =>
+            {
+                all.RemoveAll(a => a.destroyed);
+                foreach (NavMeshAgent a in all.ToArray())
+                {
+                    a.Tick(Time.deltaTime);
+                }
+            };
+        }
+
+        public float speed { get; set; } = 3.5f;
+        public float angularSpeed { get; set; } = 120f;
+        public float stoppingDistance { get; set; }
+        public bool updatePosition { get; set; } = true;
+        public bool updateRotation { get; set; } = true;
+        public bool isStopped { get; set; }
+        public Vector3 velocity { get; set; }
+        public float remainingDistance { get; private set; }
+        public bool hasPath { get { return m_HasPath; } }
+        public bool isOnNavMesh { get { return isActiveAndEnabled; } }
+
+        public Vector3 destination
+        {
+            get { return m_HasPath ? m_Destination : transform.position; }
+            set { SetDestination(value); }
+        }
+
+        public bool SetDestination(Vector3 target)
+        {
+            if (!isOnNavMesh)
+            {
+                Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh.");
+                return false;
+            }
+            m_Destination = target;
+            m_HasPath = true;
+            remainingDistance = Vector3.Distance(transform.position, target);
+            return true;
+        }
+
+        public void ResetPath()
+        {
+            m_HasPath = false;
+            remainingDistance = 0f;
+            velocity = Vector3.zero;
+        }
+
+        public bool Warp(Vector3 newPosition)
+        {
+            transform.position = newPosition;
+            ResetPath();
+            return true;
+        }
+
+        // One frame: move up to speed * dt toward the destination, stopping at stoppingDistance.
+        private void Tick(float dt)
+        {
+            if (!isActiveAndEnabled)
+            {
+                if (m_HasPath)
+                {
+                    ResetPath();
+                }
+                return;
+            }
+            if (!m_HasPath || isStopped || dt <= 0f)
+            {
+                velocity = Vector3.zero;
+                return;
+            }
+            Vector3 pos = transform.position, to = m_Destination - pos;
+            float dist = to.magnitude, move = Mathf.Min(speed * dt, dist - stoppingDistance);
+            if (move <= 1e-5f)
+            {
+                velocity = Vector3.zero;
+                remainingDistance = dist;
+                return;
+            }
+            Vector3 dir = to / dist;
+            velocity = dir * (move / dt);
+            if (updatePosition)
+            {
+                transform.position = pos + dir * move;
+            }
+            remainingDistance = dist - move;
+            Vector3 flat = new Vector3(dir.x, 0f, dir.z);
+            if (updateRotation && flat.sqrMagnitude > 1e-6f)
+            {
+                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * dt);
+            }
+        }
+    }
+
+    public class NavMeshObstacle : Behaviour
+    {
+        public bool carving { get; set; }
+    }
+}
