@@ -22,7 +22,7 @@ namespace Renlavex.Entities
 
         public SurfacePosition Surface => GetComponentInParent<SurfacePosition>();
 
-        public bool IsInLimbo => transform.parent && transform.parent.Equals(Place.Limbo);
+        public bool IsInLimbo => transform.parent && transform.parent.Equals(Place.Limbo.transform);
 
         private void OnValidate()
         {

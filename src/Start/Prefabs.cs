@@ -121,13 +121,9 @@ namespace Renlavex.Start
             character.FocusCamera.LookAt = head;
 
             // follow mode: the mouse turns the body and tilts the camera rig around the head
-            body.AddComponent<MouseLook>().axes = MouseLook.RotationAxes.MouseX;
+            AddMouseLook(body, MouseLook.RotationAxes.MouseX);
             var pivot = Child("CameraPivot", root, new Vector3(0f, EyeHeight, 0f));
-            pivot.gameObject.AddComponent<MouseLook>().axes = MouseLook.RotationAxes.MouseY;
-            foreach (var look in body.GetComponentsInChildren<MouseLook>())
-            {
-                look.enabled = false;
-            }
+            AddMouseLook(pivot.gameObject, MouseLook.RotationAxes.MouseY);
             var rig = Child("CameraRig", pivot, new Vector3(0f, 0.4f, -3f)).gameObject.AddComponent<CinemachineStateDrivenCamera>();
             rig.LookAt = head;
             rig.Follow = root;
@@ -147,12 +143,19 @@ namespace Renlavex.Start
 
             body.AddComponent<Sound>();
 
-            // where another character stands to deal with this one
-            Arrow(root, new Vector3(0f, 0f, 1f), 180f);
-
             character.animation = body.GetComponent<CharacterAnimation>();
             character.controls = body.GetComponent<CharacterControls>();
             return body;
+        }
+
+        /// <summary>
+        /// A mouse look, off until the input gives the character's camera to the mouse.
+        /// </summary>
+        static void AddMouseLook(GameObject owner, MouseLook.RotationAxes axes)
+        {
+            var look = owner.AddComponent<MouseLook>();
+            look.axes = axes;
+            look.enabled = false;
         }
 
         static SkinnedMeshRenderer Skinned(string name, Transform parent, Mesh mesh, string material)

@@ -1,6 +1,4 @@
 using System.Text.RegularExpressions;
-using Renlavex.Entities;
-using Renlavex.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 

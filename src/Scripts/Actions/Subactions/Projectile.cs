@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Renlavex.Entities;
-using Renlavex.Extensions;
 using UnityEngine;
 
 namespace Renlavex.Actions.Basic

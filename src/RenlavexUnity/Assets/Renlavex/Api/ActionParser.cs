@@ -79,6 +79,7 @@ namespace Renlavex.Api
 					if (actionString[i].Equals(')')) break; //End of arguments
 
 					arguments.Add(""); //Empty slot
+					while (i < actionString.Length - 1 && char.IsWhiteSpace(actionString[i])) i++;
 
 					if (actionString[i].Equals('"'))
 					{	
