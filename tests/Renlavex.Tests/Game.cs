@@ -36,6 +36,7 @@ namespace Renlavex.Tests
             System.Console.SetOut(fromGame);
             ConsoleExperienceManager.Console.Reset();
             EngineLoop.Reset();
+            Renlavex.Actions.ShowMenu.shown = false;
             Program.BuildScene();
             EngineLoop.Play();
             EngineLoop.Step(2);
