@@ -3,13 +3,13 @@ using UnityEngine;
 namespace Renlavex.Entities
 {
     /// <summary>
-    /// A place on a seat for one character; it stays taken until that character stands up.
+    /// A place on a seat for one character; it stays taken while that character sits on it.
     /// </summary>
     public class SeatPosition : OccupiedPosition<Character>
     {
         private Character occupant;
 
-        public override Character Occupant => occupant && occupant.occupiedPosition == this ? occupant : null;
+        public override Character Occupant => occupant && occupant.occupiedPosition == this && !occupant.Standing ? occupant : null;
 
         public override void Occupy(Character character)
         {

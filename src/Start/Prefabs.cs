@@ -131,6 +131,7 @@ namespace Renlavex.Start
 
             var animator = States(body, Enum.GetNames(typeof(Character.Animations)));
             animator.AddBehaviour(ScriptableObject.CreateInstance<CharacterAnimationState>());
+            animator.AddBehaviour(ScriptableObject.CreateInstance<LeavesStanding>());
             animator.SetBool("Standing", true);
 
             body.AddComponent<NavMeshAgent>().enabled = false;
@@ -146,6 +147,25 @@ namespace Renlavex.Start
             character.animation = body.GetComponent<CharacterAnimation>();
             character.controls = body.GetComponent<CharacterControls>();
             return body;
+        }
+
+        /// <summary>
+        /// What the body's animator controller does on its own: sitting, lying down and kneeling leave the body
+        /// not standing (the code stands it again after Getup, in StandUp and Character.StandUp; Revive doesn't,
+        /// so dying leaves it standing).
+        /// </summary>
+        sealed class LeavesStanding : StateMachineBehaviour
+        {
+            static readonly int[] States = new[] { Character.Animations.Sit, Character.Animations.Lying, Character.Animations.Kneel }
+                .Select(z => Animator.StringToHash(z.ToString())).ToArray();
+
+            public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+            {
+                if (States.Contains(stateInfo.shortNameHash))
+                {
+                    animator.SetBool("Standing", false);
+                }
+            }
         }
 
         /// <summary>

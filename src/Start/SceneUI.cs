@@ -159,9 +159,12 @@ namespace Renlavex.Start
             return new Material(Shader.Find(shader)) { name = name };
         }
 
+        /// <summary>
+        /// A blank clip as long as a short sound effect (2 s), so that a sound can still be stopped while it plays.
+        /// </summary>
         static AudioClip Clip(string name)
         {
-            return AudioClip.Create(name, 4410, 1, 44100, false);
+            return AudioClip.Create(name, 88200, 1, 44100, false);
         }
 
         static GameObject Ui(string name, Transform parent, bool active = true)

@@ -48,9 +48,10 @@ namespace UnityEngine.AI
                 Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh.");
                 return false;
             }
-            m_Destination = target;
+            // the nearest walkable point: the floor the agent stands on, under or over the target
+            m_Destination = new Vector3(target.x, transform.position.y, target.z);
             m_HasPath = true;
-            remainingDistance = Vector3.Distance(transform.position, target);
+            remainingDistance = Vector3.Distance(transform.position, m_Destination);
             return true;
         }
 

@@ -58,7 +58,7 @@ namespace Renlavex.Actions
                     case global::Renlavex.Actions.Status.Failed:
                         StopRunningActions();
                         Fail(action.StatusMessage);
-                        break;
+                        return;
                 }
             }
 

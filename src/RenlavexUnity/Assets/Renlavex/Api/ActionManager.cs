@@ -144,10 +144,12 @@ namespace Renlavex.Actions
 
 		void Update()
 		{
+			// actions started by this frame's lines get their first update next frame
+			var updated = running.ToList();
 			while (received.TryDequeue(out var line))
 				Handle(line);
 
-			foreach (var action in running.ToList())
+			foreach (var action in updated)
 				Run(action, action.Update);
 		}
 

@@ -39,7 +39,7 @@ namespace Renlavex.Api
           thread = new Thread(Start);
           thread.Start();
         }
-        else if (msg.Contains("succeeded") || msg.Contains("failed") || inputs.ContainsKey(msg))
+        else if (msg.Contains("succeeded") || msg.Contains("failed") || inputs.ContainsKey(msg) || msg.Equals("input Close Narration"))
         {
           console.Add(msg);
         }

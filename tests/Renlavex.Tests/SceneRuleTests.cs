@@ -1,0 +1,103 @@
+using Renlavex.UI;
+using UnityEngine;
+using Xunit;
+using static Renlavex.Tests.SceneTests;
+
+namespace Renlavex.Tests
+{
+    /// <summary>
+    /// What the scene's jobs rest on: locks, taking turns, positions that refuse, and how composed actions fail.
+    /// </summary>
+    public class SceneRuleTests
+    {
+        [Fact]
+        public void LocksMakeActionsOnOneCharacterTakeTurnsButLetAnActionsOwnPartsThrough()
+        {
+            using var game = Smithy();
+            var bob = Entered.On("Bob");
+            var from = game.Lines.Count;
+            game.Send("start Wave(Bob)");
+            game.Send("start Clap(Bob)");
+            Assert.NotNull(game.Until(l => l == "succeeded Clap(Bob)", 500, from));
+            Assert.Equal(new[] { Animator.StringToHash("Wave"), Animator.StringToHash("Clap") }, bob.States);
+
+            // Kneel holds Bob while its own StandUp takes him too
+            Ok(game, "Sit(Bob, Blacksmith.Chair)");
+            Assert.Equal("succeeded Kneel(Bob)", game.Run("Kneel(Bob)", 500));
+            Assert.True(bob.Has("Getup") && bob.Has("Kneel"));
+        }
+
+        [Fact]
+        public void FadesTakeTurnsOnTheFadeScreen()
+        {
+            using var game = new Game();
+            var from = game.Lines.Count;
+            game.Send("start FadeOut()");
+            game.Send("start FadeIn()");
+            game.Until(l => l == "succeeded FadeOut()", 200, from);
+            var fadedOut = Time.time;
+            Assert.NotNull(game.Until(l => l == "succeeded FadeIn()", 200, from));
+            Assert.True(Time.time - fadedOut >= 0.95f);
+            Assert.False(UIManager.fadeScreen.activeSelf);
+            from = game.Lines.Count;
+            game.Send("start FadeOut()");
+            Assert.NotNull(game.Until(l => l == "succeeded FadeOut()", 60, from));
+        }
+
+        [Fact]
+        public void PositionsRefuseATakenChairAFullTableAndACharacterAsAPlace()
+        {
+            using var game = Smithy();
+            Ok(game, "Sit(Bob, Blacksmith.Chair)");
+            Assert.Equal("error The chair is already occupied by another entity", Mistake(game, "SetPosition(Alice, Blacksmith.Chair)"));
+            Ok(game, "CreateItem(Cup, Potion)");
+            Ok(game, "CreateItem(Jug, Bottle)");
+            Ok(game, "SetPosition(Cup, Blacksmith.Table)");
+            Assert.Equal("error The surface is already occupied by another entity", Mistake(game, "SetPosition(Jug, Blacksmith.Table)"));
+            Assert.True(Find("Jug").Item().IsInLimbo);
+            Assert.Equal("error The specified target is not a valid position", Mistake(game, "SetPosition(Alice, Bob)"));
+        }
+
+        [Fact]
+        public void SittingTakesTheChairUntilTheSitterGetsUp()
+        {
+            using var game = Smithy();
+            Ok(game, "SetCameraFocus(Alice)");
+            Ok(game, "EnableInput()");
+            Ok(game, "Sit(Bob, Blacksmith.Chair)");
+            Assert.False(Bob.Standing);
+            // the failing step stops the ones before it: Alice's input comes back
+            Assert.Equal("error The chair is already occupied by another entity", Mistake(game, "Sit(Alice, Blacksmith.Chair)"));
+            Assert.True(Controls.Input.isEnabled);
+
+            Ok(game, "StandUp(Bob)");
+            Assert.True(Bob.Standing);
+            Ok(game, "Sit(Alice, Blacksmith.Chair)");
+            var alice = Entered.On("Alice");
+            Ok(game, "WalkTo(Alice, Blacksmith.Door)");
+            Assert.True(alice.Has("Getup"));
+            Ok(game, "Sit(Bob, Blacksmith.Chair)");
+        }
+
+        [Fact]
+        public void PausedAnimationsFailTheConditionalsAndParallelsAroundThem()
+        {
+            using var game = Smithy();
+            Ok(game, "Kneel(Bob)");
+            Ok(game, "Kneel(Alice)");
+            Ok(game, "TogglePause()");
+            var from = game.Lines.Count;
+            Assert.Equal("failed StandUp(Bob)", game.Run("StandUp(Bob)"));
+            Assert.False(Bob.Standing);
+            // both StandUps of its Parallel fail: it fails once, with nothing thrown
+            Assert.Equal("failed DanceTogether(Bob, Alice)", game.Run("DanceTogether(Bob, Alice)"));
+            Assert.DoesNotContain(game.Since(from), l => l.StartsWith("error"));
+
+            Ok(game, "TogglePause()");
+            var alice = Entered.On("Alice");
+            Ok(game, "StandUp(Alice)");
+            Ok(game, "StandUp(Alice)");
+            Assert.Single(alice.States, Animator.StringToHash("Getup"));
+        }
+    }
+}
