@@ -5,9 +5,5 @@ namespace Renlavex.Entities
     /// </summary>
     public interface IPlaceable<T> where T : Entity, IPlaceable<T>
     {
-        /// <summary>
-        /// The position the entity holds, or null.
-        /// </summary>
-        OccupiedPosition<T> GetOccupiedPosition();
     }
 }

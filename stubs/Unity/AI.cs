@@ -24,22 +24,11 @@ namespace UnityEngine.AI
             };
         }
 
-        public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
-        public float stoppingDistance { get; set; }
-        public bool updatePosition { get; set; } = true;
-        public bool updateRotation { get; set; } = true;
-        public bool isStopped { get; set; }
+        public float speed { get; } = 3.5f;
+        public float angularSpeed { get; } = 120f;
         public Vector3 velocity { get; set; }
         public float remainingDistance { get; private set; }
-        public bool hasPath { get { return m_HasPath; } }
         public bool isOnNavMesh { get { return isActiveAndEnabled; } }
-
-        public Vector3 destination
-        {
-            get { return m_HasPath ? m_Destination : transform.position; }
-            set { SetDestination(value); }
-        }
 
         public bool SetDestination(Vector3 target)
         {
@@ -62,14 +51,7 @@ namespace UnityEngine.AI
             velocity = Vector3.zero;
         }
 
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            ResetPath();
-            return true;
-        }
-
-        // One frame: move up to speed * dt toward the destination, stopping at stoppingDistance.
+        // One frame: move up to speed * dt toward the destination.
         private void Tick(float dt)
         {
             if (!isActiveAndEnabled)
@@ -80,13 +62,13 @@ namespace UnityEngine.AI
                 }
                 return;
             }
-            if (!m_HasPath || isStopped || dt <= 0f)
+            if (!m_HasPath || dt <= 0f)
             {
                 velocity = Vector3.zero;
                 return;
             }
             Vector3 pos = transform.position, to = m_Destination - pos;
-            float dist = to.magnitude, move = Mathf.Min(speed * dt, dist - stoppingDistance);
+            float dist = to.magnitude, move = Mathf.Min(speed * dt, dist);
             if (move <= 1e-5f)
             {
                 velocity = Vector3.zero;
@@ -95,13 +77,10 @@ namespace UnityEngine.AI
             }
             Vector3 dir = to / dist;
             velocity = dir * (move / dt);
-            if (updatePosition)
-            {
-                transform.position = pos + dir * move;
-            }
+            transform.position = pos + dir * move;
             remainingDistance = dist - move;
             Vector3 flat = new Vector3(dir.x, 0f, dir.z);
-            if (updateRotation && flat.sqrMagnitude > 1e-6f)
+            if (flat.sqrMagnitude > 1e-6f)
             {
                 transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * dt);
             }
@@ -110,6 +89,5 @@ namespace UnityEngine.AI
 
     public class NavMeshObstacle : Behaviour
     {
-        public bool carving { get; set; }
     }
 }

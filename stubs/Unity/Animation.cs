@@ -9,15 +9,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public int shortNameHash { get; internal set; }
-        public int fullPathHash { get; internal set; }
-        public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
-
-        public bool IsName(string name)
-        {
-            int h = Animator.StringToHash(name);
-            return h == shortNameHash || h == fullPathHash;
-        }
     }
 
     public class AnimationEvent
@@ -41,7 +32,6 @@ namespace UnityEngine
         public AnimationEvent[] events
         {
             get { return m_Events.ToArray(); }
-            set { m_Events = new List<AnimationEvent>(value ?? new AnimationEvent[0]); }
         }
 
         public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
@@ -114,7 +104,7 @@ namespace UnityEngine
         }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public float speed { get; set; } = 1f;
+        public float speed { get; } = 1f;
         public Vector3 deltaPosition { get { return Vector3.zero; } }
         public Quaternion deltaRotation { get { return Quaternion.identity; } }
 
@@ -141,9 +131,7 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(StringToHash(name), out float v) ? v : 0f; }
         public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
-        public int GetInteger(string name) { return ints.TryGetValue(StringToHash(name), out int v) ? v : 0; }
         public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
         public bool GetBool(string name) { return bools.TryGetValue(StringToHash(name), out bool v) && v; }
         public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
@@ -163,19 +151,12 @@ namespace UnityEngine
         public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
         public void Play(string stateName, int layer, float normalizedTime) { pendingPlay = stateName; }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            return Info(state ?? "Idle", stateLength > 0f ? stateTime / stateLength : 0f);
-        }
-
         // Stand-in only: the StateMachineBehaviours the controller's states carry.
         public void AddBehaviour(StateMachineBehaviour behaviour)
         {
             behaviour.owner = this;
             behaviours.Add(behaviour);
         }
-
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return Behaviours().OfType<T>().ToArray(); }
 
         private List<StateMachineBehaviour> Behaviours()
         {
@@ -189,14 +170,11 @@ namespace UnityEngine
             return behaviours;
         }
 
-        private AnimatorStateInfo Info(string name, float normalized)
+        private AnimatorStateInfo Info(string name)
         {
             return new AnimatorStateInfo
             {
-                shortNameHash = StringToHash(name),
-                fullPathHash = StringToHash("Base Layer." + name),
-                length = stateLength,
-                normalizedTime = normalized
+                shortNameHash = StringToHash(name)
             };
         }
 
@@ -224,7 +202,7 @@ namespace UnityEngine
             FireEvents(stateTime < stateLength ? stateTime : float.PositiveInfinity);
             if (stateTime < stateLength)
             {
-                AnimatorStateInfo info = Info(state, stateTime / stateLength);
+                AnimatorStateInfo info = Info(state);
                 foreach (StateMachineBehaviour b in Behaviours().ToArray())
                 {
                     Call(() => b.OnStateUpdate(this, info, 0));
@@ -247,7 +225,7 @@ namespace UnityEngine
             stateLength = clip != null ? clip.length : DefaultStateLength;
             stateTime = 0f;
             eventsFiredTo = 0f;
-            AnimatorStateInfo info = Info(name, 0f);
+            AnimatorStateInfo info = Info(name);
             foreach (StateMachineBehaviour b in Behaviours().ToArray())
             {
                 Call(() => b.OnStateEnter(this, info, 0));
@@ -256,7 +234,7 @@ namespace UnityEngine
 
         private void Exit()
         {
-            AnimatorStateInfo info = Info(state, stateLength > 0f ? stateTime / stateLength : 1f);
+            AnimatorStateInfo info = Info(state);
             state = null;
             clip = null;
             foreach (StateMachineBehaviour b in Behaviours().ToArray())
@@ -287,28 +265,9 @@ namespace UnityEngine
 
         private void Send(AnimationEvent e)
         {
-            bool received = false;
-            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
-            {
-                MethodInfo m = FindHandler(mb.GetType(), e.functionName);
-                if (m == null)
-                {
-                    continue;
-                }
-                received = true;
-                ParameterInfo[] ps = m.GetParameters();
-                object[] args = null;
-                if (ps.Length == 1)
-                {
-                    Type t = ps[0].ParameterType;
-                    args = new object[]
-                    {
-                        t == typeof(string) ? e.stringParameter : t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter
-                            : t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter
-                    };
-                }
-                Call(() => m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null));
-            }
+            bool received = Messages.Deliver(gameObject, t => FindHandler(t, e.functionName), t =>
+                t == typeof(string) ? e.stringParameter : t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter
+                    : t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter);
             if (!received && e.messageOptions == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("AnimationEvent '" + e.functionName + "' on animator " + name + " has no receiver!");

@@ -1,19 +1,16 @@
 // Stand-in for Unity's audio (UnityEngine: AudioSource, AudioClip): sources keep their play state over real time, nothing is heard. Plain replacement, not Unity's code.
-using System;
-
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
         // A blank clip of lengthSamples / frequency seconds.
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 
@@ -21,10 +18,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         private bool playing;
-        private float started, pausedAt = -1f, oneShotsUntil;
+        private float started, pausedAt = -1f;
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public bool loop { get; set; }
 
         public bool isPlaying
@@ -36,7 +32,7 @@ namespace UnityEngine
                     return false;
                 }
                 float now = Time.unscaledTime;
-                return (playing && clip != null && (loop || now - started < clip.length)) || now < oneShotsUntil;
+                return playing && clip != null && (loop || now - started < clip.length);
             }
         }
 
@@ -52,39 +48,10 @@ namespace UnityEngine
             pausedAt = -1f;
         }
 
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null || !isActiveAndEnabled)
-            {
-                return;
-            }
-            oneShotsUntil = Math.Max(oneShotsUntil, Time.unscaledTime + clip.length);
-        }
-
         public void Stop()
         {
             playing = false;
             pausedAt = -1f;
-            oneShotsUntil = 0f;
-        }
-
-        public void Pause()
-        {
-            if (pausedAt < 0f)
-            {
-                pausedAt = Time.unscaledTime;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (pausedAt >= 0f)
-            {
-                started += Time.unscaledTime - pausedAt;
-                pausedAt = -1f;
-            }
         }
     }
 }

@@ -36,15 +36,11 @@ namespace Cinemachine
     {
         public CinemachineBlend(CinemachineVirtualCameraBase a, CinemachineVirtualCameraBase b, AnimationCurve curve, float duration, float t)
         {
-            CamA = a;
-            CamB = b;
             BlendCurve = curve;
             Duration = duration;
             TimeInBlend = t;
         }
 
-        public CinemachineVirtualCameraBase CamA { get; set; }
-        public CinemachineVirtualCameraBase CamB { get; set; }
         public AnimationCurve BlendCurve { get; set; }
         public float Duration { get; set; }
         public float TimeInBlend { get; set; }
@@ -72,7 +68,7 @@ namespace Cinemachine
 
         protected CinemachineVirtualCameraBase() { all.Add(this); }
 
-        public int Priority { get { return m_Priority; } set { m_Priority = value; } }
+        public int Priority { get { return m_Priority; } }
         public virtual Transform LookAt { get { return m_LookAt; } set { m_LookAt = value; } }
         public virtual Transform Follow { get { return m_Follow; } set { m_Follow = value; } }
 
@@ -144,8 +140,6 @@ namespace Cinemachine
 
         public CinemachineBlend ActiveBlend { get; private set; }
         public CinemachineVirtualCameraBase ActiveVirtualCamera { get; private set; }
-        public bool IsBlending { get { return ActiveBlend != null; } }
-        public Camera OutputCamera { get { return GetComponent<Camera>(); } }
 
         // Disabling the brain drops its blend and live camera: on enable it cuts to the live one.
         private void OnDisable()

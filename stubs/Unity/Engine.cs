@@ -165,17 +165,12 @@ namespace UnityEngine
 
     public static class Time
     {
-        private static double time_, unscaled, fixedTime_;
+        private static double time_, unscaled;
         private static float timeScale_ = 1f;
 
         public static float time { get { return (float)time_; } }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get { return (float)unscaled; } }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float fixedTime { get { return (float)fixedTime_; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float realtimeSinceStartup { get { return (float)unscaled; } }
-        public static float timeSinceLevelLoad { get { return (float)time_; } }
         public static int frameCount { get; private set; }
 
         public static float timeScale
@@ -190,18 +185,14 @@ namespace UnityEngine
         {
             frameCount++;
             unscaled += step;
-            unscaledDeltaTime = step;
             deltaTime = step * timeScale_;
             time_ += deltaTime;
-            fixedTime_ = time_;
-            fixedDeltaTime = step;
         }
 
         internal static void Reset()
         {
-            time_ = unscaled = fixedTime_ = 0;
-            deltaTime = unscaledDeltaTime = 0f;
-            fixedDeltaTime = EngineLoop.FixedStep;
+            time_ = unscaled = 0;
+            deltaTime = 0f;
             frameCount = 0;
             timeScale_ = 1f;
         }
@@ -229,11 +220,8 @@ namespace UnityEngine
         private static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
         public static void Log(object message) { Write(LogType.Log, Text(message), ""); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write(LogType.Warning, Text(message), ""); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write(LogType.Error, Text(message), ""); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { LogException(exception, null); }
 
         public static void LogException(Exception exception, Object context)
@@ -251,8 +239,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-
-        public static bool isPlaying { get { return EngineLoop.IsPlaying; } }
 
         // Stops EngineLoop.Run; the start then ends the process.
         public static void Quit() { Quit(0); }
@@ -284,14 +270,10 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         private readonly string m_Text;
-        private readonly byte[] m_Bytes;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Text = text ?? ""; }
-        internal TextAsset(string text, byte[] bytes) { m_Text = text; m_Bytes = bytes; }
+        internal TextAsset(string text) { m_Text = text; }
 
         public string text { get { return m_Text; } }
-        public byte[] bytes { get { return m_Bytes ?? Encoding.UTF8.GetBytes(m_Text); } }
         public override string ToString() { return m_Text; }
     }
 
@@ -370,7 +352,7 @@ namespace UnityEngine
                 string withoutExt = (string.IsNullOrEmpty(dir) ? "" : dir.Replace('\\', '/') + "/") + Path.GetFileNameWithoutExtension(rel);
                 if (string.Equals(withoutExt, key, StringComparison.OrdinalIgnoreCase))
                 {
-                    TextAsset t = new TextAsset(File.ReadAllText(file), File.ReadAllBytes(file));
+                    TextAsset t = new TextAsset(File.ReadAllText(file));
                     t.name = Path.GetFileNameWithoutExtension(file);
                     return t;
                 }
@@ -404,10 +386,8 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal int readyFrame;
-        internal double waitUntil = double.NegativeInfinity;
         internal CustomYieldInstruction waitCustom;
         internal Coroutine waitCoroutine;
         internal bool done;
@@ -415,19 +395,8 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
             stack.Push(routine);
         }
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
     }
 
     public abstract class CustomYieldInstruction : IEnumerator
@@ -466,20 +435,6 @@ namespace UnityEngine
         public override void Reset() { until = -1; }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
     internal static class Coroutines
     {
         private static readonly List<Coroutine> running = new List<Coroutine>();
@@ -507,17 +462,6 @@ namespace UnityEngine
             {
                 co.done = true;
                 running.Remove(co);
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in running.ToArray())
-            {
-                if (ReferenceEquals(co.owner, owner) && ReferenceEquals(co.routine, routine))
-                {
-                    Stop(co);
-                }
             }
         }
 
@@ -558,7 +502,6 @@ namespace UnityEngine
                 try
                 {
                     ready = Time.frameCount >= co.readyFrame
-                        && Time.time >= co.waitUntil - 1e-5
                         && (co.waitCoroutine == null || co.waitCoroutine.done)
                         && (co.waitCustom == null || !co.waitCustom.keepWaiting);
                 }
@@ -578,7 +521,6 @@ namespace UnityEngine
         // Runs the routine until it yields something to wait for, or ends.
         private static void Advance(Coroutine co)
         {
-            co.waitUntil = double.NegativeInfinity;
             co.waitCustom = null;
             co.waitCoroutine = null;
             while (!co.done)
@@ -611,11 +553,7 @@ namespace UnityEngine
                 }
                 object y = top.Current;
                 co.readyFrame = Time.frameCount + 1;
-                if (y is WaitForSeconds ws)
-                {
-                    co.waitUntil = Time.time + ws.seconds;
-                }
-                else if (y is CustomYieldInstruction custom)
+                if (y is CustomYieldInstruction custom)
                 {
                     bool wait;
                     try
@@ -710,6 +648,16 @@ namespace UnityEngine
             {
                 return;
             }
+            bool received = Deliver(go, t => FindForValue(t, name, value), pt => value ?? (pt.IsValueType ? Activator.CreateInstance(pt) : null));
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + name + " has no receiver!");
+            }
+        }
+
+        // Calls on each MonoBehaviour of go the method find gives for its type, a single parameter getting arg of its type; true if any had one.
+        internal static bool Deliver(GameObject go, Func<Type, MethodInfo> find, Func<Type, object> arg)
+        {
             bool received = false;
             foreach (Component c in go.components.ToArray())
             {
@@ -717,7 +665,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                MethodInfo m = FindForValue(c.GetType(), name, value);
+                MethodInfo m = find(c.GetType());
                 if (m == null)
                 {
                     continue;
@@ -727,15 +675,11 @@ namespace UnityEngine
                 object[] args = null;
                 if (ps.Length == 1)
                 {
-                    Type pt = ps[0].ParameterType;
-                    args = new object[] { value ?? (pt.IsValueType ? Activator.CreateInstance(pt) : null) };
+                    args = new object[] { arg(ps[0].ParameterType) };
                 }
                 Invoke(m, c, args);
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + name + " has no receiver!");
-            }
+            return received;
         }
 
         private static MethodInfo FindForValue(Type type, string name, object value)
@@ -823,12 +767,10 @@ namespace UnityEngine
             adding.Add(type);
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                Type required = rc.m_Type0;
+                if (required != null && !required.IsAbstract && go.GetComponent(required) == null && !adding.Exists(required.IsAssignableFrom))
                 {
-                    if (required != null && !required.IsAbstract && go.GetComponent(required) == null && !adding.Exists(required.IsAssignableFrom))
-                    {
-                        AddComponent(go, required);
-                    }
+                    AddComponent(go, required);
                 }
             }
             adding.Remove(type);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics (UnityEngine: Collider, BoxCollider, SphereCollider, CapsuleCollider, Physics, RaycastHit), working on collider bounds only. Plain replacement, not Unity's code.
+// Stand-in for Unity's physics (UnityEngine: Collider, BoxCollider, SphereCollider, Physics, RaycastHit), working on collider bounds only. Plain replacement, not Unity's code.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,7 +6,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
@@ -71,25 +70,6 @@ namespace UnityEngine
         internal override Vector3 LocalSize { get { return Vector3.one * (2f * radius); } }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
-
-        internal override Vector3 LocalCenter { get { return center; } }
-        internal override Vector3 LocalSize
-        {
-            get
-            {
-                Vector3 s = Vector3.one * (2f * radius);
-                s[direction] = Mathf.Max(height, 2f * radius);
-                return s;
-            }
-        }
-    }
-
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 1 << 2;
@@ -116,11 +96,6 @@ namespace UnityEngine
                 touching.Clear();
                 mouseOver = null;
             };
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
 
         // The nearest live collider the ray enters (a ray starting inside a collider does not hit it).
@@ -151,20 +126,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            Vector3 p = ray.GetPoint(d), n = Vector3.zero, rel = p - b.center, ext = b.extents;
-            int axis = 0;
-            float best = -1f;
-            for (int i = 0; i < 3; i++)
-            {
-                float f = ext[i] > 0f ? Mathf.Abs(rel[i]) / ext[i] : 1f;
-                if (f > best)
-                {
-                    best = f;
-                    axis = i;
-                }
-            }
-            n[axis] = rel[axis] >= 0f ? 1f : -1f;
-            hit = new RaycastHit { point = p, normal = n, distance = d, collider = c };
+            hit = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
             return true;
         }
 

@@ -45,7 +45,6 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
         public void SetVector(string name, Vector4 value) { vectors[name] = value; }
         public Vector4 GetVector(string name) { return vectors.TryGetValue(name, out Vector4 v) ? v : Vector4.zero; }
         public void SetColor(string name, Color value) { vectors[name] = value; }
@@ -59,12 +58,6 @@ namespace UnityEngine
         private List<Material> owned = new List<Material>();
 
         public bool enabled { get; set; } = true;
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])shared.Clone(); }
-            set { shared = value != null ? (Material[])value.Clone() : new Material[0]; }
-        }
 
         public Material sharedMaterial
         {
@@ -88,7 +81,6 @@ namespace UnityEngine
                 }
                 return (Material[])shared.Clone();
             }
-            set { sharedMaterials = value; }
         }
 
         public Material material
@@ -173,8 +165,6 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
     }
 
     public static class RenderSettings
@@ -186,10 +176,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        private bool playing;
-        private float started;
         private bool looping = true;
-        private float length = 5f;
 
         // Like Unity's, a view whose setters write through to its particle system.
         public struct MainModule
@@ -199,31 +186,10 @@ namespace UnityEngine
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
 
             public bool loop { get { return ps.looping; } set { ps.looping = value; } }
-            public float duration { get { return ps.length; } set { ps.length = value; } }
         }
 
         public MainModule main { get { return new MainModule(this); } }
-        public bool isPlaying { get { return playing && (looping || Time.time - started < length); } }
 
-        public void Play() { Play(true); }
-
-        public void Play(bool withChildren)
-        {
-            foreach (ParticleSystem ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this })
-            {
-                ps.playing = true;
-                ps.started = Time.time;
-            }
-        }
-
-        public void Stop() { Stop(true); }
-
-        public void Stop(bool withChildren)
-        {
-            foreach (ParticleSystem ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this })
-            {
-                ps.playing = false;
-            }
-        }
+        public void Play() { }
     }
 }

@@ -17,22 +17,6 @@ namespace SimpleJSON
             get { return element.ValueKind == JsonValueKind.Object && element.TryGetProperty(key, out JsonElement v) ? new JSONNode(v) : null; }
         }
 
-        public JSONNode this[int index]
-        {
-            get { return element.ValueKind == JsonValueKind.Array && index >= 0 && index < element.GetArrayLength() ? new JSONNode(element[index]) : null; }
-        }
-
-        public int Count
-        {
-            get
-            {
-                return element.ValueKind == JsonValueKind.Array ? element.GetArrayLength()
-                    : element.ValueKind == JsonValueKind.Object ? element.EnumerateObject().Count() : 0;
-            }
-        }
-
-        public bool HasKey(string key) { return this[key] != null; }
-
         public string Value
         {
             get
@@ -48,10 +32,6 @@ namespace SimpleJSON
                 }
             }
         }
-
-        public int AsInt { get { return (int)AsFloat; } }
-        public float AsFloat { get { return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0f; } }
-        public bool AsBool { get { return bool.TryParse(Value, out bool b) && b; } }
 
         public override string ToString() { return element.GetRawText(); }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI (UnityEngine.UI: Graphic, Text, Image, RawImage, Button; UnityEngine: RectTransform, Canvas; UnityEngine.Events: UnityEvent): holds state, draws nothing. Plain replacement, not Unity's code.
+// Stand-in for Unity's UI (UnityEngine.UI: Graphic, Text, Image, RawImage, Button; UnityEngine: RectTransform; UnityEngine.Events: UnityEvent): holds state, draws nothing. Plain replacement, not Unity's code.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -9,18 +9,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         protected RectTransform() { }
-
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
-
-        public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-    }
-
-    public class Canvas : Behaviour
-    {
     }
 }
 
@@ -36,8 +24,6 @@ namespace UnityEngine.Events
         private List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke()
         {
@@ -54,8 +40,6 @@ namespace UnityEngine.Events
         private List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -72,7 +56,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class Text : Graphic
@@ -91,7 +74,7 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public bool interactable { get; set; } = true;
+        public bool interactable { get; } = true;
     }
 
     // A left click on an interactable, active button invokes onClick (drivers click through ExecuteEvents).
@@ -102,7 +85,7 @@ namespace UnityEngine.UI
         {
         }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {

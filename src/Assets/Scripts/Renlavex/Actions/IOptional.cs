@@ -1,17 +1,9 @@
-using System;
-
-
-
 namespace Renlavex.Actions {
 
     /// <summary>
-    /// Marks an argument type (see <see cref="ArgumentsAttribute"/>) as one that may be left out;
-    /// <see cref="Get"/> gives the type the argument has when it is there.
+    /// Marks an argument type (see <see cref="ArgumentsAttribute"/>) as one that may be left out.
     /// </summary>
     interface IOptional {
-
-        Type Get();
-
     }
 
 }

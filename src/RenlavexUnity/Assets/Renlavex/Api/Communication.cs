@@ -4,10 +4,7 @@
 /// </summary>
 abstract class Communication
 {
-	protected readonly string argument;
-
 	protected Communication(string argument)
 	{
-		this.argument = argument;
 	}
 }
