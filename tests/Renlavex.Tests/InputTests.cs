@@ -181,8 +181,9 @@ namespace Renlavex.Tests
             game.Run("WalkTo(Player, Blacksmith.Table)");
             Assert.Contains("input exited Player position Blacksmith.Door", game.Since(from));
 
+            from = game.Lines.Count;
             Assert.Equal("succeeded WalkTo(Player, Bob)", game.Run("WalkTo(Player, Bob)"));
-            Assert.Equal("input arrived Player position Bob", game.Lines[^2]);
+            Assert.Contains("input arrived Player position Bob", game.Since(from));
 
             from = game.Lines.Count;
             Assert.Equal("succeeded WalkTo(Bob, Player)", game.Run("WalkTo(Bob, Player)"));
