@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using Renlavex.Actions;
 
@@ -10,6 +11,8 @@ namespace ConsoleExperienceManager
     static class Console
     {
         static BlockingCollection<string> lines = new BlockingCollection<string>();
+        // an experience manager's thread keeps reading the game it started with
+        [ThreadStatic] static BlockingCollection<string> reading;
 
         public static void WriteLine(string line)
         {
@@ -18,7 +21,7 @@ namespace ConsoleExperienceManager
 
         public static string ReadLine()
         {
-            return lines.Take();
+            return (reading ??= lines).Take();
         }
 
         internal static void Send(string line)

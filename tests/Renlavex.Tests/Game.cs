@@ -18,6 +18,8 @@ namespace Renlavex.Tests
     public sealed class Game : IDisposable
     {
         readonly BlockingCollection<string> toGame = new BlockingCollection<string>();
+        readonly Input input;
+        int sent;
         readonly Output fromGame = new Output();
         readonly TextReader stdin;
         readonly TextWriter stdout;
@@ -32,7 +34,7 @@ namespace Renlavex.Tests
                 File.WriteAllText("config.json", config);
             else
                 File.Delete("config.json");
-            System.Console.SetIn(new Input(toGame));
+            System.Console.SetIn(input = new Input(toGame));
             System.Console.SetOut(fromGame);
             ConsoleExperienceManager.Console.Reset();
             EngineLoop.Reset();
@@ -46,11 +48,17 @@ namespace Renlavex.Tests
         public string Run(string action, int frames = 3000)
         {
             var count = Lines.Count;
-            toGame.Add("start " + action);
+            Send("start " + action);
             return Until(l => l == "succeeded " + action || l == "failed " + action || l.StartsWith("error "), frames, count);
         }
 
-        public void Send(string line) => toGame.Add(line);
+        /// <summary>Sends a line and waits until the game's reader has taken it, so that frame counts don't depend on thread timing.</summary>
+        public void Send(string line)
+        {
+            toGame.Add(line);
+            sent++;
+            SpinWait.SpinUntil(() => input.Asked > sent, 1000);
+        }
 
         /// <summary>Runs frames until a line from the game (after the first <paramref name="from"/>) matches; returns it, or null.</summary>
         public string Until(Func<string, bool> match, int frames = 3000, int from = 0)
@@ -81,8 +89,13 @@ namespace Renlavex.Tests
         sealed class Input : TextReader
         {
             readonly BlockingCollection<string> lines;
+            public volatile int Asked;
             public Input(BlockingCollection<string> lines) { this.lines = lines; }
-            public override string ReadLine() => lines.TryTake(out var line, Timeout.Infinite) ? line : null;
+            public override string ReadLine()
+            {
+                Asked++;
+                return lines.TryTake(out var line, Timeout.Infinite) ? line : null;
+            }
         }
 
         sealed class Output : StringWriter

@@ -41,8 +41,7 @@ namespace Renlavex.Tests
             for (int i = 0; i < frames && !done() && !EngineLoop.QuitRequested; i++)
             {
                 EngineLoop.Step();
-                if (i % 10 == 0)
-                    Thread.Sleep(1);
+                Thread.Sleep(1); // the experience manager runs on its own threads
             }
         }
 
