@@ -58,7 +58,7 @@ namespace ConsoleExperienceManager
 
 				    if (equal)
 				    {
-					    varList.RemoveAt(i);
+					    varList.RemoveAt(i--);
 				    }
 			    }
 		    }
@@ -83,7 +83,7 @@ namespace ConsoleExperienceManager
 
 		    if (joinLine.Contains("; wait"))
 		    {
-			    Console.WriteLine("start " + joinLine.Substring(0, action.IndexOf(';')));
+			    Console.WriteLine("start " + joinLine.Substring(0, joinLine.IndexOf(';')));
 
 			    string endPartAction = action.Split(' ').Last();
 			    string endPartReaction;
@@ -93,7 +93,7 @@ namespace ConsoleExperienceManager
 				    {
 					    endPartReaction = Console.ReadLine();
 					    line = endPartReaction;
-				    } while (endPartReaction != ("started " + joinLine.Substring(0, action.IndexOf(';')).Replace("'", "").Replace(";", "")));
+				    } while (endPartReaction != ("started " + joinLine.Substring(0, joinLine.IndexOf(';')).Replace("'", "").Replace(";", "")));
 			    }
 			    else if (endPartAction.Equals("succeeded"))
 			    {
@@ -101,7 +101,7 @@ namespace ConsoleExperienceManager
 				    {
 					    endPartReaction = Console.ReadLine();
 					    line = endPartReaction;
-				    } while (endPartReaction != ("succeeded " + action.Substring(0, action.IndexOf(';')).Replace("'", "").Replace(";", "")));
+				    } while (endPartReaction != ("succeeded " + joinLine.Substring(0, joinLine.IndexOf(';')).Replace("'", "").Replace(";", "")));
 
 			    }
 			    else
@@ -880,7 +880,10 @@ namespace ConsoleExperienceManager
 			            line = Console.ReadLine();
 		            } while (line != "succeeded Exit(Player, Dungeon.Door, true)");
 		            Console.WriteLine("start Enter(Player, Hallway.Stairs, true)");
-
+		            do
+		            {
+			            line = Console.ReadLine();
+		            } while (line != "succeeded Enter(Player, Hallway.Stairs, true)");
 					Console.WriteLine("start EnableInput()");
 	            }else if (line.Equals("input Open Hallway.BackDoor"))
 	            {
@@ -895,7 +898,10 @@ namespace ConsoleExperienceManager
 			            line = Console.ReadLine();
 		            } while (line != "succeeded Exit(Player, Hallway.BackDoor, true)");
 		            Console.WriteLine("start Enter(Player, Library.Door, true)");
-
+		            do
+		            {
+			            line = Console.ReadLine();
+		            } while (line != "succeeded Enter(Player, Library.Door, true)");
 					Console.WriteLine("start EnableInput()");
 	            }
 	            else if (line.Equals("input Open Library.Door"))

@@ -113,7 +113,7 @@ namespace Renlavex.Api
 							//End of an argument
 							if (actionString[i].Equals(',')) break;
 							//End of argument list
-							if (actionString[i].Equals(')')) break;
+							if (actionString[i].Equals(')')) { i--; break; }
 	
 							arguments[arguments.Count - 1] += actionString[i];
 							i++;

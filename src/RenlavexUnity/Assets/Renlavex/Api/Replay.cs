@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -9,7 +10,7 @@ namespace Renlavex.Api
 {
   class Replay : Communication
   {
-    private List<string> console;
+    private ArrayList console;
     public class Entry
     {
       public string action { get; set; }
@@ -43,7 +44,7 @@ namespace Renlavex.Api
 
     private void Main()
     {
-      console = new List<string>();
+      console = ArrayList.Synchronized(new ArrayList());
       Thread thread = new Thread(Start);
       thread.Start();
       while (true)
@@ -154,7 +155,7 @@ namespace Renlavex.Api
         do { } while (!console.Contains("input Close Narration"));
         ConsoleExperienceManager.Console.WriteLine("start Quit()");
         do { } while (!console.Contains("input Reset"));
-        Thread.CurrentThread.Abort();
+        return;
       }
       catch (Exception e)
       {

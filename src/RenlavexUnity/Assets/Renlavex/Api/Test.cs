@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using System.Threading;
@@ -23,10 +24,10 @@ namespace Renlavex.Api
       actions = File.ReadAllLines(argument);
       new Thread(Main).Start();
     }
-    List<string> console;
+    ArrayList console;
     private void Main()
     {
-      console = new List<string>();
+      console = ArrayList.Synchronized(new ArrayList());
       Thread thread = new Thread(Start);
       thread.Start();
       while (true)
@@ -78,7 +79,8 @@ namespace Renlavex.Api
         if (console.Count > previous)
         {
           previous = console.Count;
-          if (inputs.ContainsKey(console.Last())) StartAndWait(inputs[console.Last()]);
+          string last = (string)console[console.Count - 1];
+          if (inputs.ContainsKey(last)) StartAndWait(inputs[last]);
         }
       }
     }
@@ -138,7 +140,7 @@ namespace Renlavex.Api
 
     private string ManageInput(string item)
     {
-      string entity = item.Substring(item.IndexOf("for ") + 4);
+      string entity = item.Substring(item.ToLower().IndexOf("for ") + 4);
       string entityType = entity.Substring(0, entity.Contains(" ") ? entity.IndexOf(' ') : entity.Length);
       string name = entity.Substring(entity.IndexOf(entityType + " ") + entityType.Length + 1);
       switch (entityType.ToLower())
@@ -154,12 +156,12 @@ namespace Renlavex.Api
 
     private bool SanityCheck()
     {
-      string stuck = console.FirstOrDefault(z => IgnoreSucceed.Select(x => Succeeded(x)).Contains(z) || IgnoreSucceed.Select(x => Failed(x)).Contains(z));
+      string stuck = console.ToArray().Cast<string>().FirstOrDefault(z => IgnoreSucceed.Select(x => Succeeded(x)).Contains(z) || IgnoreSucceed.Select(x => Failed(x)).Contains(z));
       if (stuck != null)
       {
         if (stuck.Contains("failed")) return false;
 
-        IgnoreSucceed.Remove(stuck);
+        IgnoreSucceed.Remove(stuck.Substring(stuck.IndexOf(' ') + 1));
         console.Remove(stuck);
       }
       return true;
