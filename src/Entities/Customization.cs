@@ -102,11 +102,12 @@ namespace Renlavex.Entities
             float value = 0;
 
             float inverted = max;
+            var previous = activeEx;
+            activeEx = (Expressions)Enum.Parse(typeof(Expressions), expression);
 
             while (value < max || inverted > 0)
             {
                 var value1 = (int)Enum.Parse(typeof(Expressions), expression);
-                var value2 = (int)activeEx;
                 var value3 = 4;
 
 
@@ -122,10 +123,11 @@ namespace Renlavex.Entities
                             face.SetBlendShapeWeight(value3, value / 2);
                     }
 
-                    if (activeEx != Expressions.NEUTRAL)
-                        face.SetBlendShapeWeight(value2, inverted);
+                    foreach (int other in Enum.GetValues(typeof(Expressions)))
+                        if (other != value1 && other != (int)Expressions.NEUTRAL && (other != value3 || expression != Expressions.SCARED.ToString()))
+                            face.SetBlendShapeWeight(other, Mathf.Min(inverted, face.GetBlendShapeWeight(other)));
 
-                    if (activeEx == Expressions.SCARED)
+                    if (previous == Expressions.SCARED)
                     {
                         if (expression != Expressions.SAD.ToString())
                             face.SetBlendShapeWeight(value3, Mathf.Max(0, face.GetBlendShapeWeight(value3) - 5));
@@ -191,6 +193,7 @@ namespace Renlavex.Entities
             {
                 Hide(activeHairStyle);
                 HideFacialHair();
+                activeHairStyle = name;
                 return;
             }
 
@@ -268,7 +271,7 @@ namespace Renlavex.Entities
             foreach (GameObject obj in hairAssets)
             {
                 var renderer = obj.GetComponent<Renderer>();
-                var material = new Material(renderer.materials[0]);
+                var material = renderer.materials[0];
 
                 material.color = color;
 

@@ -26,7 +26,7 @@ namespace Renlavex.Entities {
 
         public Camera Icon => icon == null ? icon = GetComponentInChildren<FocusCamera>().GetComponent<Camera>() : icon;
 
-        public FocusCamera Render => icon?.GetComponent<FocusCamera>() ?? icon?.gameObject.AddComponent<FocusCamera>();
+        public FocusCamera Render => !icon ? null : icon.GetComponent<FocusCamera>() ? icon.GetComponent<FocusCamera>() : icon.gameObject.AddComponent<FocusCamera>();
 
         public Place CurrentPlace => GetComponentInParent<Place>();
 

@@ -156,8 +156,11 @@ namespace Renlavex.Tests
             game.Run("AddToList(Potion)");
             game.Run("EnableIcon(Drink, drink, Potion, \"Drink it\", true)");
             game.Run("ShowList(Player)");
+            var shown = UIManager.list.renderTexture;
             Pointer(UIManager.list.Find("Potion").gameObject);
             Pointer(UIManager.list.transform.Find("Close").gameObject);
+            game.Run("HideList()");
+            Assert.False(shown);
 
             foreach (var button in new[] { "Start", "Credits", "Quit" })
                 Pointer(UIManager.menu.transform.Find(button).gameObject);
@@ -220,6 +223,18 @@ namespace Renlavex.Tests
             Assert.Equal(CursorLockMode.None, Cursor.lockState);
             Move("Mouse X", 1f, 2);
             Assert.Equal(16f, Turn(yaw, Player.transform.eulerAngles.y), 2);
+
+            // a look on both axes keeps its pitch when it is turned off and on again
+            var look = Player.CameraRig.transform.parent.GetComponent<MouseLook>();
+            look.axes = MouseLook.RotationAxes.MouseXAndY;
+            game.Run("EnableInput()");
+            Move("Mouse Y", 1f, 2);
+            pitch = look.transform.localEulerAngles.x;
+            game.Run("DisableInput()");
+            EngineLoop.Step();
+            game.Run("EnableInput()");
+            EngineLoop.Step(2);
+            Assert.Equal(0f, Turn(pitch, look.transform.localEulerAngles.x), 2);
         }
 
         [Fact]

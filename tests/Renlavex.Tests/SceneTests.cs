@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Renlavex.Actions;
 using Renlavex.Controls;
@@ -87,7 +88,24 @@ namespace Renlavex.Tests
             Ok(game, "SetSkinColor(Bob, 10)");
             Ok(game, "SetExpression(Bob, Sad)");
             game.Until(l => false, 30);
-            Assert.True(bob.FindRecursive("Skin").GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight((int)Customization.Expressions.SAD) > 90f);
+            var face = bob.FindRecursive("Skin").GetComponent<SkinnedMeshRenderer>();
+            Assert.True(face.GetBlendShapeWeight((int)Customization.Expressions.SAD) > 90f);
+            // expressions asked for while the face is still changing: only the last one stays
+            foreach (var expression in new[] { "Happy", "Angry", "Sad" })
+            {
+                Ok(game, $"SetExpression(Bob, {expression})");
+                game.Until(l => false, 5);
+            }
+            game.Until(l => false, 30);
+            Assert.True(face.GetBlendShapeWeight((int)Customization.Expressions.SAD) > 90f);
+            Assert.True(face.GetBlendShapeWeight((int)Customization.Expressions.HAPPY) <= 5f);
+            Assert.True(face.GetBlendShapeWeight((int)Customization.Expressions.ANGRY) <= 5f);
+            // a hair style chosen under a hood shows once the hood is off
+            Ok(game, "SetClothing(Bob, Bandit)");
+            Ok(game, "SetHairStyle(Bob, Parted)");
+            Ok(game, "SetClothing(Bob, Peasant)");
+            Assert.True(bob.FindRecursive("HairPARTED").activeSelf);
+            Assert.False(bob.FindRecursive("HairPONYTAIL").activeSelf);
             Assert.Equal("error Specified outfit does not exist: Tuxedo", Mistake(game, "SetClothing(Bob, Tuxedo)"));
         }
 
@@ -120,6 +138,7 @@ namespace Renlavex.Tests
             Assert.True(Find("Sword").Item().IsInLimbo);
             Ok(game, "Draw(Bob, Sword)");
             Assert.True(Bob.IsHoldingItem(false));
+            Assert.True(Bob.IsHolding("Sword"));
         }
 
         [Fact]
@@ -234,10 +253,13 @@ namespace Renlavex.Tests
         {
             using var game = Smithy();
             var csv = Path.GetTempFileName();
-            File.WriteAllText(csv, "Slider,Value,Shape,Weight\nSmile,0,HAPPY,0\nSmile,1,HAPPY,80\nFrown,0,Genesis3Male.SAD,0\nFrown,1,Genesis3Male.SAD,50\n");
+            File.WriteAllText(csv, "Slider,Value,Shape,Weight\nSmile,0,HAPPY,0\nSmile,1,HAPPY,80\nFrown,0,Genesis3Male.SAD,0\nFrown,0.5,Genesis3Male.SAD,50\n");
             var sliders = Find("Bob").AddComponent<CharacterSliders>();
             sliders.path = csv;
-            sliders.PopulateValues();
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { sliders.PopulateValues(); }
+            finally { CultureInfo.CurrentCulture = culture; }
             File.Delete(csv);
             Assert.Equal(new[] { "Smile", "Frown" }, sliders.sliders);
 

@@ -12,7 +12,7 @@ namespace Renlavex.Controls
     public class CharacterControls : MonoBehaviour
     {
         [SerializeField]
-        public readonly float alignTime = 0.75f;
+        public float alignTime = 0.75f;
         [SerializeField]
         NavMeshObstacle _navMeshObstacle;
         [SerializeField]
@@ -160,6 +160,8 @@ namespace Renlavex.Controls
                         isMoving = false;
                     }
                 }
+                else
+                    stopCounter = stopCounterDuration;
             }
         }
 

@@ -91,7 +91,7 @@ namespace Renlavex.Controls
         {
             if (axes == RotationAxes.MouseX || axes == RotationAxes.MouseXAndY)
             {
-                originalRotation = transform.localRotation;
+                originalRotation = transform.localRotation * Quaternion.AngleAxis(rotationY, Vector3.right);
             }
             rotationX = 0f;
         }

@@ -92,7 +92,7 @@ namespace Renlavex.Entities
         internal void OnAnimationMove(Animator animator)
         {
             transform.position += animator.deltaPosition;
-            transform.rotation = animator.deltaRotation;
+            transform.rotation *= animator.deltaRotation;
         }
 
         private CharacterIK _IK;
@@ -253,7 +253,7 @@ namespace Renlavex.Entities
         public bool IsHolding(string item)
 		{
             var itm = leftHand.Find(item, true);
-            return itm;
+            return itm || rightHand.Find(item, true);
         }
 
 		internal bool IsHoldingItem(bool left)

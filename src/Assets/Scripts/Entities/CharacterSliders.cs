@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Globalization;
 using System;
 using UnityEngine;
 
@@ -20,7 +21,7 @@ namespace Renlavex.Entities
 
 		void Update()
 		{
-			for (int i = 0; i < values.Length; i++)
+			for (int i = 0; i < Math.Min(values.Length, sliders.Count()); i++)
 			{
 				if (values[i] != previousValues[i])
 				{
@@ -121,9 +122,9 @@ namespace Renlavex.Entities
 				if (line == SliderBlendValues[0]) continue; // Skips first line of the CSV containing headers
 				string[] section = line.Split(new char[] { ',' });
 				String name = section[0];
-				Single s = Convert.ToSingle(section[1]);
+				Single s = Convert.ToSingle(section[1], CultureInfo.InvariantCulture);
 				string shape = section[2].Replace(".", "__"); ;
-				Single v = Convert.ToSingle(section[3]);
+				Single v = Convert.ToSingle(section[3], CultureInfo.InvariantCulture);
 				sliderBlendValues.Add(new SliderBlendValue(name, s, shape, v));
 			}
 		}

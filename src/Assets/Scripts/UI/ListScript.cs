@@ -123,6 +123,8 @@ namespace Renlavex.UI
 
         public void Show(GameObject focus, string desc)
         {
+            Destroy(detailTexture);
+            Destroy(renderTexture);
             detailImage.texture = detailTexture = new RenderTexture(detailTexture.width, detailTexture.height, detailTexture.depth);
             focusImage.texture = renderTexture = new RenderTexture(renderTexture.width, renderTexture.height, renderTexture.depth);
             ResetRender();
@@ -159,6 +161,8 @@ namespace Renlavex.UI
         {
             gameObject.SetActive(false);
             UIManager.radialMenu.Close();
+            Destroy(detailTexture);
+            Destroy(renderTexture);
             detailImage.texture = detailTexture = new RenderTexture(detailTexture.width, detailTexture.height, detailTexture.depth);
             focusImage.texture = renderTexture = new RenderTexture(renderTexture.width, renderTexture.height, renderTexture.depth);
             ResetRender();
