@@ -50,6 +50,10 @@ namespace Renlavex.Actions
 
                 Succeed();
             }
+            else
+            {
+                Fail();
+            }
         }
     }
 }

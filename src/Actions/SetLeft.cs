@@ -22,7 +22,7 @@ namespace Renlavex.Actions
         protected override void OnStart()
         {
             dialog = UIManager.dialog;
-            left = Place.Find(Arguments[0]);
+            left = Arguments.Length > 0 ? Place.Find(Arguments[0]) : null;
             if (!left)
             {
                 UIManager.dialog.ShowSpeaker(false);

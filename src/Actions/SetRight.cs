@@ -21,7 +21,7 @@ namespace Renlavex.Actions
         protected override void OnStart()
         {
             dialog = UIManager.dialog;
-            right = Place.Find(Arguments[0]);
+            right = Arguments.Length > 0 ? Place.Find(Arguments[0]) : null;
             if (!dialog)
             {
                 Fail();

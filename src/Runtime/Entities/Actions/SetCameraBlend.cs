@@ -14,8 +14,8 @@ namespace Renlavex.Actions
 
     public SetCameraBlend(params string[] args) : base(args)
     {
-      if (args.Length > 0)
-        float.TryParse(args[0], out duration);
+      if (args.Length > 0 && !float.TryParse(args[0], out duration))
+        duration = 0.75f;
     }
 
     protected override void OnStart(){

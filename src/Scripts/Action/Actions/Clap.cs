@@ -25,7 +25,7 @@ namespace Renlavex.Actions
         {
             get
             {
-                return 0;
+                return 1;
             }
         }
 

@@ -12,7 +12,7 @@ namespace Renlavex.Actions {
     public class Enter : MultiAction {
 
         public override string Name => "Enter";
-        public override int ArgumentCount => 1;
+        public override int ArgumentCount => 2;
 
 
 

@@ -12,7 +12,7 @@ namespace Renlavex.Actions {
     public class Give : MultiAction {
 
         public override string Name => "Give";
-        public override int ArgumentCount => 2;
+        public override int ArgumentCount => 3;
 
         
         

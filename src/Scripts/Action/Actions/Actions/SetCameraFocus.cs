@@ -71,8 +71,14 @@ namespace Renlavex.Actions
             first = null;
         }
 
+        protected override void OnFail()
+        {
+            CameraControl.Subscribe -= Succeed;
+        }
+
         protected override void OnStop()
         {
+            CameraControl.Subscribe -= Succeed;
             CameraControl.StopTransition();
         }       
     }
