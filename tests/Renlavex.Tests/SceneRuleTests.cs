@@ -28,6 +28,27 @@ namespace Renlavex.Tests
         }
 
         [Fact]
+        public void AStoppedActionStopsItsRunningPartAndFreesWhatItHeld()
+        {
+            using var game = Smithy();
+            var bob = Entered.On("Bob");
+            var from = game.Lines.Count;
+            game.Send("start Wave(Bob)");
+            game.Until(l => bob.Has("Wave"), 500, from);
+            game.Send("stop Wave(Bob)");
+            game.Until(l => l == "error Action was stopped", 10, from);
+            Ok(game, "Clap(Bob)");
+
+            // stopped while he takes the sword: Bob is free again
+            from = game.Lines.Count;
+            game.Send("start Take(Bob, Sword, Blacksmith.Table)");
+            game.Until(l => bob.Has("Take"), 3000, from);
+            game.Send("stop Take(Bob, Sword, Blacksmith.Table)");
+            game.Until(l => l == "error Action was stopped", 10, from);
+            Ok(game, "Laugh(Bob)");
+        }
+
+        [Fact]
         public void FadesTakeTurnsOnTheFadeScreen()
         {
             using var game = new Game();

@@ -96,6 +96,8 @@ namespace Renlavex.Actions
 
         protected override void OnStop()
         {
+            if (this.actions != null && this.currentActionIndex < this.actions.Count && this.actions[this.currentActionIndex].Status == Status.Running)
+                this.actions[this.currentActionIndex].Stop();
             for (int i = this.currentActionIndex - 1; i >= 0; --i)
             {
                 this.actions[i].Stop();

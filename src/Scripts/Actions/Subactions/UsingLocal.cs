@@ -87,6 +87,7 @@ namespace Renlavex.Actions
 
         protected override void OnStop()
         {
+            Locks.Unlock(this, objectsToLock);
             sequence.Stop();
         }
 
