@@ -1,3 +1,4 @@
+using System.Reflection;
 using Renlavex.UI;
 using UnityEngine;
 using Xunit;
@@ -46,6 +47,18 @@ namespace Renlavex.Tests
             game.Send("stop Take(Bob, Sword, Blacksmith.Table)");
             game.Until(l => l == "error Action was stopped", 10, from);
             Ok(game, "Laugh(Bob)");
+        }
+
+        [Fact]
+        public void FinishedWalksStopListeningToTheMessages()
+        {
+            using var game = Smithy();
+            var listen = typeof(Renlavex.Api.Messenger).GetField("Listen", BindingFlags.NonPublic | BindingFlags.Static);
+            int Listeners() => ((System.Delegate)listen.GetValue(null))?.GetInvocationList().Length ?? 0;
+            var before = Listeners();
+            Ok(game, "WalkTo(Bob, Blacksmith.Chest)");
+            Ok(game, "WalkToSpot(Bob, 301, 0, 1)");
+            Assert.Equal(before, Listeners());
         }
 
         [Fact]

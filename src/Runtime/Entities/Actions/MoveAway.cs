@@ -233,6 +233,7 @@ namespace Renlavex.Actions
 
         chara.controls.EnableNavMeshObstacle();
       }
+      Messenger.Listen -= OnStoppedWalking;
     }
 
     protected override void OnFail()

@@ -230,6 +230,7 @@ namespace Renlavex.Actions
                 character.controls.destination = null;
 
             character.controls.EnableNavMeshObstacle();
+            Messenger.Listen -= OnStoppedWalking;
         }
 
         protected override void OnFail()
@@ -414,6 +415,7 @@ namespace Renlavex.Actions
 
             character.controls.EnableNavMeshObstacle();
             Object.Destroy(targetObject);
+            Messenger.Listen -= OnStoppedWalking;
         }
 
         protected override void OnStop()
