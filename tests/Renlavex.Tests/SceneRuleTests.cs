@@ -90,6 +90,7 @@ namespace Renlavex.Tests
             Assert.Equal("error The surface is already occupied by another entity", Mistake(game, "SetPosition(Jug, Blacksmith.Table)"));
             Assert.True(Find("Jug").Item().IsInLimbo);
             Assert.Equal("error The specified target is not a valid position", Mistake(game, "SetPosition(Alice, Bob)"));
+            Assert.Equal("error The specified target is not a valid position: Ground", Mistake(game, "WalkTo(Bob, Ground)"));
         }
 
         [Fact]
