@@ -105,7 +105,7 @@ namespace Renlavex.Actions
         {
           if (i != 0) result += ", ";
           if (Arguments[i] != null && Arguments[i].Contains(" "))
-            result += string.Format("{0}", Arguments[i]);
+            result += string.Format("\"{0}\"", Arguments[i]);
           else
             result += Arguments[i];
         }

@@ -136,7 +136,7 @@ namespace Renlavex.Actions
             }
             else
             {
-                return Math.Min(1F, (maxDistance - distance) / (maxDistance - minDistance));
+                return Math.Min(1F, (distance - minDistance) / (maxDistance - minDistance));
             }
         }
 

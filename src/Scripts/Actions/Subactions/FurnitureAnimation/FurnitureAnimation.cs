@@ -49,8 +49,10 @@ namespace Renlavex.Actions
                     furniture.Close(Succeed);
                 }
             }
-
-            Succeed();
+            else
+            {
+                Succeed();
+            }
         }
 
         protected override void OnStop()

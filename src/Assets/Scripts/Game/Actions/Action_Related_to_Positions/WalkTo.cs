@@ -54,6 +54,11 @@ namespace Renlavex.Actions
             character = Renlavex.Entities.Place.Find(Arguments[0]).Character();
             originalTarget = Renlavex.Entities.Place.Find(Arguments[1]);
             target = Renlavex.Entities.Place.Find(Arguments[1], character.CurrentPlace);
+            if (!target)
+            {
+                Fail("Specified target is no longer in the place");
+                return;
+            }
             character.controls.onKeyboardInterrupted = StopMoving;
 
             if (reachCondition || (target.Character() &&
