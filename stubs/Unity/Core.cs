@@ -16,6 +16,11 @@ namespace UnityEngine
         public MissingReferenceException(string message) : base(message) { }
     }
 
+    public enum PrimitiveType
+    {
+        Sphere
+    }
+
     public enum SendMessageOptions
     {
         RequireReceiver = 0,
@@ -177,6 +182,12 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        // A primitive with its renderer and collider (the stand-in holds no mesh).
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            return new GameObject(type.ToString(), typeof(MeshRenderer), typeof(SphereCollider));
         }
 
         // Clone constructor: no components beyond the transform.

@@ -57,10 +57,11 @@ namespace Renlavex.Actions.Basic
             Character caster = Place.Find(Arguments[0]).Character();
             destination = Place.Find(Arguments[1]).Entity().GetEffectPosition();
 
-            projectile = new GameObject(Name);
+            projectile = GameObject.CreatePrimitive(PrimitiveType.Sphere);
+            projectile.name = Name;
             projectile.transform.position = caster.GetEffectPosition().position;
 
-            var renderer = projectile.AddComponent<MeshRenderer>();
+            var renderer = projectile.GetComponent<MeshRenderer>();
             renderer.material = new Material(Shader.Find("Standard"));
             renderer.material.color = GetColor(Arguments.Length > 2 ? Arguments[2] : null);
         }
