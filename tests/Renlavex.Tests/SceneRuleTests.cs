@@ -47,6 +47,15 @@ namespace Renlavex.Tests
             game.Send("stop Take(Bob, Sword, Blacksmith.Table)");
             game.Until(l => l == "error Action was stopped", 10, from);
             Ok(game, "Laugh(Bob)");
+
+            // stopped while it waits for Bob: it only stops
+            from = game.Lines.Count;
+            game.Send("start Clap(Bob)");
+            game.Send("start Wave(Bob)");
+            game.Until(l => false, 5);
+            game.Send("stop Wave(Bob)");
+            Assert.Equal("error Action was stopped", game.Until(l => l.StartsWith("error"), 10, from));
+            Assert.NotNull(game.Until(l => l == "succeeded Clap(Bob)", 500, from));
         }
 
         [Fact]

@@ -65,7 +65,8 @@ namespace Renlavex.Actions
         protected override void OnStop()
         {
             Locks.Unlock(this, objectsToLock);
-            sequence.Stop();
+            if (sequence.Status == global::Renlavex.Actions.Status.Running || sequence.Status == global::Renlavex.Actions.Status.Succeeded)
+                sequence.Stop();
         }
 
         protected override void OnFail()
