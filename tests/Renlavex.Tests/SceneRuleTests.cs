@@ -1,3 +1,4 @@
+using System.Reflection;
 using Renlavex.UI;
 using UnityEngine;
 using Xunit;
@@ -25,6 +26,48 @@ namespace Renlavex.Tests
             Ok(game, "Sit(Bob, Blacksmith.Chair)");
             Assert.Equal("succeeded Kneel(Bob)", game.Run("Kneel(Bob)", 500));
             Assert.True(bob.Has("Getup") && bob.Has("Kneel"));
+        }
+
+        [Fact]
+        public void AStoppedActionStopsItsRunningPartAndFreesWhatItHeld()
+        {
+            using var game = Smithy();
+            var bob = Entered.On("Bob");
+            var from = game.Lines.Count;
+            game.Send("start Wave(Bob)");
+            game.Until(l => bob.Has("Wave"), 500, from);
+            game.Send("stop Wave(Bob)");
+            game.Until(l => l == "error Action was stopped", 10, from);
+            Ok(game, "Clap(Bob)");
+
+            // stopped while he takes the sword: Bob is free again
+            from = game.Lines.Count;
+            game.Send("start Take(Bob, Sword, Blacksmith.Table)");
+            game.Until(l => bob.Has("Take"), 3000, from);
+            game.Send("stop Take(Bob, Sword, Blacksmith.Table)");
+            game.Until(l => l == "error Action was stopped", 10, from);
+            Ok(game, "Laugh(Bob)");
+
+            // stopped while it waits for Bob: it only stops
+            from = game.Lines.Count;
+            game.Send("start Clap(Bob)");
+            game.Send("start Wave(Bob)");
+            game.Until(l => false, 5);
+            game.Send("stop Wave(Bob)");
+            Assert.Equal("error Action was stopped", game.Until(l => l.StartsWith("error"), 10, from));
+            Assert.NotNull(game.Until(l => l == "succeeded Clap(Bob)", 500, from));
+        }
+
+        [Fact]
+        public void FinishedWalksStopListeningToTheMessages()
+        {
+            using var game = Smithy();
+            var listen = typeof(Renlavex.Api.Messenger).GetField("Listen", BindingFlags.NonPublic | BindingFlags.Static);
+            int Listeners() => ((System.Delegate)listen.GetValue(null))?.GetInvocationList().Length ?? 0;
+            var before = Listeners();
+            Ok(game, "WalkTo(Bob, Blacksmith.Chest)");
+            Ok(game, "WalkToSpot(Bob, 301, 0, 1)");
+            Assert.Equal(before, Listeners());
         }
 
         [Fact]
@@ -56,6 +99,7 @@ namespace Renlavex.Tests
             Assert.Equal("error The surface is already occupied by another entity", Mistake(game, "SetPosition(Jug, Blacksmith.Table)"));
             Assert.True(Find("Jug").Item().IsInLimbo);
             Assert.Equal("error The specified target is not a valid position", Mistake(game, "SetPosition(Alice, Bob)"));
+            Assert.Equal("error The specified target is not a valid position: Ground", Mistake(game, "WalkTo(Bob, Ground)"));
         }
 
         [Fact]

@@ -87,7 +87,9 @@ namespace Renlavex.Actions
 
         protected override void OnStop()
         {
-            sequence.Stop();
+            Locks.Unlock(this, objectsToLock);
+            if (sequence.Status == global::Renlavex.Actions.Status.Running || sequence.Status == global::Renlavex.Actions.Status.Succeeded)
+                sequence.Stop();
         }
 
         protected override void OnFail()
