@@ -27,10 +27,8 @@ namespace Renlavex.Actions
             Place[] objects = UnityEngine.Object.FindObjectsOfType<Place>();
             foreach (Place a in objects)
             {
-                Component com = (Component)a;
-
-                Transform day = com.transform.Find("DayTime");
-                Transform night = com.transform.Find("NightTime");
+                Transform day = a.transform.Find("DayTime");
+                Transform night = a.transform.Find("NightTime");
 
                 if (day)
                     day.gameObject.SetActive(false);
