@@ -66,11 +66,9 @@ namespace Renlavex.Actions
           if (characters.Keys.Any(z => z == character))
             continue;
 
-          var destinationTemp = (character.transform.position - entity.transform.position).normalized * distance + character.transform.position;
-
           characters.Add(character, new Mover()
           {
-            destination = destinationTemp
+            destination = (character.transform.position - entity.transform.position).normalized * distance + character.transform.position
           });
         }
       }      
