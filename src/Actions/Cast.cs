@@ -35,8 +35,8 @@ namespace Renlavex.Actions
         protected override List<Action> GetActions()
         {
 
-            bool casteTo = Arguments.Length > 1;
-            string target = casteTo ? Arguments[1] : null;
+            bool castsAtTarget = Arguments.Length > 1;
+            string target = castsAtTarget ? Arguments[1] : null;
             string color = Arguments.Length > 2 ? Arguments[2] : null;
 
             return new List<Action>
@@ -44,7 +44,7 @@ namespace Renlavex.Actions
                 new Using(new Sequence
                 (
                     new DisableTargetInput(Arguments[0]),
-                    new Conditional(casteTo,
+                    new Conditional(castsAtTarget,
 
                         () =>
                         {
