@@ -100,8 +100,8 @@ namespace Renlavex.Actions
 
                 Vector3 originalPosition = character.transform.position;
 
-                Vector3 adjusterD = new Vector3(targetPosition.position.x, character.transform.position.y, targetPosition.position.z);
-                character.transform.position = Vector3.Lerp(character.transform.position, adjusterD, 2F * Time.deltaTime);
+                Vector3 destination = new Vector3(targetPosition.position.x, character.transform.position.y, targetPosition.position.z);
+                character.transform.position = Vector3.Lerp(character.transform.position, destination, 2F * Time.deltaTime);
 
                 float newDist = Vector3.Distance(character.transform.position, originalPosition);
 
