@@ -39,11 +39,11 @@ namespace Renlavex.Actions
                 GameObject item = Place.Find(objName);
                 if (item != null)
                 {
-                    Interactable intr = item.Interactable();
-                    if (intr != null)
+                    Interactable interactable = item.Interactable();
+                    if (interactable != null)
                     {
-                        intr.GetButtons(out string selectedButton).ForEach(inter => {
-                            newItem.Interactable().Enable(inter.name, inter.icon, inter.description, inter.name == selectedButton);
+                        interactable.GetButtons(out string selectedButton).ForEach(button => {
+                            newItem.Interactable().Enable(button.name, button.icon, button.description, button.name == selectedButton);
                         });
                     }
                 }
