@@ -22,20 +22,20 @@ namespace Renlavex.Actions {
 
         protected override List<Action> GetActions() {
             string character = this.Arguments[0];
-            string portal = this.Arguments[1];
+            string seat = this.Arguments[1];
 
             var actions = new List<Action>();
             
             actions.Add(new DisableTargetInput(character));
 
-            actions.Add(new WalkTo(character, portal));
+            actions.Add(new WalkTo(character, seat));
 
             // Sit
             actions.Add(new Using(
                 new Sequence(
-                    new CheckSeat(character, portal),
+                    new CheckSeat(character, seat),
 
-                    new Align(character, portal),
+                    new Align(character, seat),
 
                     new Animate(character, Character.Animations.Sit, CharacterAnimation.AnimationExitEvent.OnNoTransitionOrFullyFinished)
                 ), character
