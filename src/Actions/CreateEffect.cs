@@ -11,18 +11,18 @@ namespace Renlavex.Actions
     protected Entities.Entity entity;
     protected GameObject effectObject;
     private float duration = 2f;
-    private Assets.Scripts.Entities.Effects effect = Assets.Scripts.Entities.Effects.diamond;
+    private Entities.Effects effect = Entities.Effects.diamond;
 
     [Arguments(typeof(Entities.Entity), typeof(Optional<string>))]
     public CreateEffect(params string[] args) : base(args)
     {
       if (Arguments.Length > 1)
       {
-        if (!System.Enum.IsDefined(typeof(Assets.Scripts.Entities.Effects), args[1].ToLower()))
+        if (!System.Enum.IsDefined(typeof(Entities.Effects), args[1].ToLower()))
         {
           throw new ActionArgumentException(this, "Specified effect does not exist", args[1]);
         }
-        effect = (Assets.Scripts.Entities.Effects)System.Enum.Parse(typeof(Assets.Scripts.Entities.Effects), args[1].ToLower());
+        effect = (Entities.Effects)System.Enum.Parse(typeof(Entities.Effects), args[1].ToLower());
       }
     }
 

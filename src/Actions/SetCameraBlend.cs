@@ -2,7 +2,6 @@ using Renlavex.Controls;
 
 namespace Renlavex.Actions
 {
-  using Assets.Scripts.Entities;
   using Extensions;
   using UnityEngine;
 

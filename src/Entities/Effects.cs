@@ -1,4 +1,4 @@
-namespace Assets.Scripts.Entities
+namespace Renlavex.Entities
 {
 	/// <summary>
 	/// The effects CreateEffect and EnableEffect make, each the name of its prefab.
