@@ -107,7 +107,7 @@ namespace Renlavex.Entities
 
             while (value < max || inverted > 0)
             {
-                var value1 = (int)Enum.Parse(typeof(Expressions), expression);
+                var expressionIndex = (int)Enum.Parse(typeof(Expressions), expression);
                 var value3 = 4;
 
 
@@ -117,14 +117,14 @@ namespace Renlavex.Entities
 
                     if (expression != Expressions.NEUTRAL.ToString())
                     {
-                        face.SetBlendShapeWeight(value1, value);
+                        face.SetBlendShapeWeight(expressionIndex, value);
 
                         if (expression == Expressions.SCARED.ToString())
                             face.SetBlendShapeWeight(value3, value / 2);
                     }
 
                     foreach (int other in Enum.GetValues(typeof(Expressions)))
-                        if (other != value1 && other != (int)Expressions.NEUTRAL && (other != value3 || expression != Expressions.SCARED.ToString()))
+                        if (other != expressionIndex && other != (int)Expressions.NEUTRAL && (other != value3 || expression != Expressions.SCARED.ToString()))
                             face.SetBlendShapeWeight(other, Mathf.Min(inverted, face.GetBlendShapeWeight(other)));
 
                     if (previous == Expressions.SCARED)
