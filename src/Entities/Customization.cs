@@ -108,7 +108,7 @@ namespace Renlavex.Entities
             while (value < max || inverted > 0)
             {
                 var expressionIndex = (int)Enum.Parse(typeof(Expressions), expression);
-                var value3 = 4;
+                var sadIndex = (int)Expressions.SAD;
 
 
                 foreach (GameObject obj in blendshapeObjects)
@@ -120,17 +120,17 @@ namespace Renlavex.Entities
                         face.SetBlendShapeWeight(expressionIndex, value);
 
                         if (expression == Expressions.SCARED.ToString())
-                            face.SetBlendShapeWeight(value3, value / 2);
+                            face.SetBlendShapeWeight(sadIndex, value / 2);
                     }
 
                     foreach (int other in Enum.GetValues(typeof(Expressions)))
-                        if (other != expressionIndex && other != (int)Expressions.NEUTRAL && (other != value3 || expression != Expressions.SCARED.ToString()))
+                        if (other != expressionIndex && other != (int)Expressions.NEUTRAL && (other != sadIndex || expression != Expressions.SCARED.ToString()))
                             face.SetBlendShapeWeight(other, Mathf.Min(inverted, face.GetBlendShapeWeight(other)));
 
                     if (previous == Expressions.SCARED)
                     {
                         if (expression != Expressions.SAD.ToString())
-                            face.SetBlendShapeWeight(value3, Mathf.Max(0, face.GetBlendShapeWeight(value3) - 5));
+                            face.SetBlendShapeWeight(sadIndex, Mathf.Max(0, face.GetBlendShapeWeight(sadIndex) - 5));
                     }
                 }
 
