@@ -57,7 +57,7 @@ namespace Renlavex.Controls
 
         private Vector2 previousMovement = Vector2.zero;
         private bool isMoving;
-        private int stopCounter = 2;
+        private int stopCounter = stopCounterDuration;
         const int stopCounterDuration = 2;
         public Transform destination = null;
         internal MouseLook mouseLookX, mouseLookY;
