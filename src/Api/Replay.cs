@@ -124,7 +124,7 @@ namespace Renlavex.Api
               if (forwardIdx < entries.Count && (entries[forwardIdx].action.StartsWith("Player stopped") || entries[forwardIdx].action.StartsWith("Player arrived")))
               {
                 if (entries[forwardIdx].action.StartsWith("Player arrived")) arrivedMsg = entries[forwardIdx];
-                string[] cords = GetCorddinates(entries[forwardIdx].action).Select(z => z.ToString()).ToArray();
+                string[] cords = GetCoordinates(entries[forwardIdx].action).Select(z => z.ToString()).ToArray();
                 ConsoleExperienceManager.Console.WriteLine(string.Format("start WalkToSpot(Player, {0}, {1}, {2})", cords));
                 string next = string.Format("succeeded WalkToSpot(Player, {0}, {1}, {2})", cords);
                 ConsoleExperienceManager.Console.WriteLine("@Waiting for: " + next);
@@ -137,7 +137,7 @@ namespace Renlavex.Api
             {
               if (entry != arrivedMsg)
               {
-                string[] cords = GetCorddinates(entry.action).Select(z => z.ToString()).ToArray();
+                string[] cords = GetCoordinates(entry.action).Select(z => z.ToString()).ToArray();
                 ConsoleExperienceManager.Console.WriteLine(string.Format("start WalkToSpot(Player, {0}, {1}, {2})", cords));
                 string next = string.Format("succeeded WalkToSpot(Player, {0}, {1}, {2})", cords);
                 ConsoleExperienceManager.Console.WriteLine("@Waiting for: " + next);
@@ -198,7 +198,7 @@ namespace Renlavex.Api
       return message + ")";
     }
 
-    private List<float> GetCorddinates(string log)
+    private List<float> GetCoordinates(string log)
     {
       List<float> result = new List<float>();
       MatchCollection matches = Regex.Matches(log, "[^\\(\\),]+");
